@@ -1,0 +1,11 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds the toast's text label.
+/// </summary>
+public class ToastView : MonoBehaviour
+{
+	public TextMeshProUGUI toastText;
+}
