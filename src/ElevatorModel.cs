@@ -61,7 +61,7 @@ public class ElevatorModel
         elevatorData.YieldSpeed = GetLiftEarningsSpeed(elevatorData.ElevatorCapacity, count);
     }
 
-    public BigDecimal UpgradeLift(int grade)
+    public static BigDecimal UpgradeLift(int grade)
     {
         // Equals 400 * e^(0.18 * grade); grade 2 costs about 400 * 1.433 = 573.
         return Math.Pow(Math.Pow(Math.E, 0.18), grade) * 400;
@@ -138,7 +138,7 @@ public class ElevatorModel
         return 0;
     }
 
-    public BigDecimal getLiftCapacity(int grade)
+    public static BigDecimal getLiftCapacity(int grade)
     {
         // Base capacity 450 grows by e^0.28 per grade, and gains an extra factor of 2.5 at grade
         // thresholds 10, 20 and 40.

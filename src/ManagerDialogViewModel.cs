@@ -1,3 +1,4 @@
+using BFF;
 using System;
 using System.Collections.Generic;
 using TMPro;

@@ -1,0 +1,179 @@
+// The start: the engine's host part and no more. It loads InitScene, runs frames in real time until
+// Application.Quit, and takes a player's commands from standard input, one a line.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    /// <summary>
+    /// The root components that no script adds, as the scenes and prefabs would hold them.
+    /// </summary>
+    public static SceneList Scenes()
+    {
+        return new SceneList()
+            .Scene("InitScene", typeof(AppInitController))
+            .Scene("LoadingScene", typeof(LoadingSceneView))
+            .Scene("GameScene", typeof(NativeCallback), "NativeCallback")
+            .Scene("GameScene", typeof(UmengManager))
+            .Scene("GameScene", typeof(BuglyManager))
+            .Scene("GameScene", typeof(BackgroundSoundController))
+            .Scene("GameScene", typeof(SoundController), "UICanvas")
+            .Scene("GameScene", typeof(StartBottomDialog))
+            .Prefab("Dialog/ManagerDialog/ManagerDialog", typeof(ManagerListView), "ListView")
+            .Prefab("Dialog/MineOverviewDialog/MineOverviewDialog", typeof(MineOverviewListView));
+    }
+
+    public static int Main()
+    {
+        Engine.Reset();
+        Engine.Scenes = Scenes();
+        SceneManager.LoadScene("InitScene");
+        BlockingCollection<string> commands = new BlockingCollection<string>();
+        Thread reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                commands.Add(line);
+            }
+            commands.Add("quit");
+        });
+        reader.IsBackground = true;
+        reader.Start();
+        Stopwatch clock = Stopwatch.StartNew();
+        // The first command waits half a second, for the first scenes to load.
+        double last = 0, resume = 0.5;
+        while (!Engine.HasQuit)
+        {
+            while (clock.Elapsed.TotalSeconds >= resume && commands.TryTake(out string command))
+            {
+                resume = clock.Elapsed.TotalSeconds + Run(command);
+            }
+            double now = clock.Elapsed.TotalSeconds;
+            Engine.RunFrame((float)(now - last));
+            last = now;
+            Thread.Sleep(15);
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Carries out one command; gives the seconds to let the game run before the next.
+    /// </summary>
+    private static double Run(string line)
+    {
+        Console.WriteLine("> " + line);
+        string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+        switch (parts[0])
+        {
+            case "show":
+                foreach (GameObject root in Engine.Roots)
+                {
+                    Show(root.transform, root.name);
+                }
+                return 0;
+            case "click":
+                Click(parts.Length > 1 ? parts[1].Trim() : "");
+                return 0;
+            case "back":
+                Engine.PressBackKey();
+                return 0;
+            case "wait":
+                return double.Parse(parts[1], CultureInfo.InvariantCulture);
+            case "quit":
+                Application.Quit();
+                return 0;
+            case "":
+                return 0;
+            default:
+                Console.WriteLine("commands: show, click PATH, back, wait SECONDS, quit");
+                return 0;
+        }
+    }
+
+    private static void Show(Transform t, string path)
+    {
+        if (!t.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        foreach (Behaviour b in t.gameObject.GetComponentsInChildren<Behaviour>())
+        {
+            if (b.transform == t && b is TextMeshProUGUI text && text.enabled)
+            {
+                Console.WriteLine(path + ": " + text.text);
+            }
+            if (b.transform == t && b is Button button)
+            {
+                Console.WriteLine(path + " [button" + (button.enabled && button.interactable ? "]" : ", can't be pressed]"));
+            }
+        }
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform child = t.GetChild(i);
+            Show(child, path + "/" + child.gameObject.name);
+        }
+    }
+
+    /// <summary>
+    /// Presses the first button at that path that is active, enabled and interactable.
+    /// </summary>
+    private static void Click(string path)
+    {
+        List<Transform> found = new List<Transform>();
+        foreach (GameObject root in Engine.Roots)
+        {
+            Match(root.transform, path.Split('/'), 0, found);
+        }
+        Button seen = null;
+        foreach (Transform t in found)
+        {
+            foreach (Button button in t.gameObject.GetComponentsInChildren<Button>(true))
+            {
+                if (button.transform != t)
+                {
+                    continue;
+                }
+                seen = button;
+                if (t.gameObject.activeInHierarchy && button.enabled && button.interactable)
+                {
+                    try
+                    {
+                        button.onClick.Invoke();
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("Exception: " + e);
+                    }
+                    return;
+                }
+            }
+        }
+        Console.WriteLine(seen == null ? "no button at " + path : "the button at " + path + " can't be pressed");
+    }
+
+    private static void Match(Transform t, string[] names, int index, List<Transform> found)
+    {
+        if (t.gameObject.name != names[index])
+        {
+            return;
+        }
+        if (index == names.Length - 1)
+        {
+            found.Add(t);
+            return;
+        }
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Match(t.GetChild(i), names, index + 1, found);
+        }
+    }
+}
