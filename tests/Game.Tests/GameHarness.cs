@@ -1,3 +1,100 @@
+using System;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the player does, with the player's scene list, in a save folder of the test's
+/// own, and presses its buttons as a player's taps.
+/// </summary>
+public static class Game
+{
+    public const string AGREED = "msg.game.first.agree.privacy=1";
+    public const string NOVICE_DONE = "msg.game.novice.complete=1";
+
+    /// <summary>
+    /// A new empty save folder, with PlayerPrefs.txt holding the given key=value lines.
+    /// </summary>
+    public static string NewSaveFolder(params string[] prefs)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        File.WriteAllLines(Path.Combine(dir, "PlayerPrefs.txt"), prefs);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        return dir;
+    }
+
+    /// <summary>
+    /// A new game in a new save folder: privacy agreed and the tutorial done unless other prefs are
+    /// given.
+    /// </summary>
+    public static void Start(params string[] prefs)
+    {
+        NewSaveFolder(prefs.Length > 0 ? prefs : new[] { AGREED, NOVICE_DONE });
+        Load();
+    }
+
+    /// <summary>
+    /// Runs the player's start in the current save folder until the game scene has started.
+    /// </summary>
+    public static void Load()
+    {
+        TopTitileGameModel before = TopTitileGameModel.Instance;
+        Engine.Reset();
+        Engine.Scenes = Program.Scenes();
+        SceneManager.LoadScene("InitScene");
+        Assert.True(Engine.RunUntil(() => TopTitileGameModel.Instance != before), "the game scene did not start");
+        Frames(0.2f);
+    }
+
+    /// <summary>
+    /// Quits as the back key does, then starts again from the same save folder.
+    /// </summary>
+    public static void Restart()
+    {
+        Application.Quit();
+        Engine.RunFrame(0.1f);
+        Load();
+    }
+
+    public static void Frames(float seconds, float delta = 0.1f)
+    {
+        Engine.RunFrames((int)Math.Round(seconds / delta), delta);
+    }
+
+    public static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
+    }
+
+    public static void Click(string path)
+    {
+        Button button = GameObject.Find(path).GetComponent<Button>();
+        Assert.True(button.gameObject.activeInHierarchy && button.enabled && button.interactable, path + " can't be pressed");
+        button.onClick.Invoke();
+    }
+
+    /// <summary>
+    /// What the game prints while the action runs.
+    /// </summary>
+    public static string Printed(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter writer = new StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return writer.ToString();
+    }
+}
