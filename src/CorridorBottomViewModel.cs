@@ -43,6 +43,12 @@ public class CorridorBottomViewModel : AbstractViewModel
 
     private void BarrierWaitingEnd()
     {
+        // The start-up countdown check also ends a past wait of a barrier still locked or already
+        // removed; only a wait that was started unlocks.
+        if (PlayerPrefsUtil.GetInt(BARRIER_STATUS) != WAITING_BARRIER)
+        {
+            return;
+        }
         SetStatus(UNLOCKED_BARRIER);
         PlayerPrefsUtil.SetInt(BARRIER_STATUS, UNLOCKED_BARRIER);
     }
