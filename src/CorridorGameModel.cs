@@ -483,6 +483,9 @@ public partial class CorridorGameModel
 
     public void ReduceWaitingTimeByCash()
     {
+        // Cash ends the wait now: no timer left to tick on, no future end time to resume at start.
+        this.corridorBottomModel.BottomData.WaitEndTime = DateTime.Now;
+        if (this.barrierTimer != null) this.barrierTimer.Cancel();
         this.OnBarrierFinish(true);
     }
 
