@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Timers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -44,6 +47,7 @@ public static class Game
     /// </summary>
     public static void Load()
     {
+        StopSaveTimers();
         TopTitileGameModel before = TopTitileGameModel.Instance;
         Engine.Reset();
         Engine.Scenes = Program.Scenes();
@@ -60,6 +64,21 @@ public static class Game
         Application.Quit();
         Engine.RunFrame(0.1f);
         Load();
+    }
+
+    /// <summary>
+    /// Stops the save timers of the games started so far, so that none of them writes its own data
+    /// into the next game's save folder.
+    /// </summary>
+    public static void StopSaveTimers()
+    {
+        List<Timer> timers = (List<Timer>)typeof(ThreadSaveData)
+            .GetField("timers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        lock (timers)
+        {
+            timers.ForEach(t => t.Stop());
+            timers.Clear();
+        }
     }
 
     public static void Frames(float seconds, float delta = 0.1f)

@@ -1,8 +1,6 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Timers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -173,7 +171,7 @@ public class StartAndFloorsTests
     {
         StartWith(100000000000000, 200);
         AddFloorsWithCash(9);
-        Restart();
+        Game.Restart();
         Assert.True(Active(BOTTOM + "lockedBarrier"));
         Assert.False(Active(BOTTOM + "unLockedBarrier"));
 
@@ -181,7 +179,7 @@ public class StartAndFloorsTests
         Game.Click(BOTTOM + "cashBtn");
         Game.Click(BOTTOM + "unLockedBarrier");
         Game.Frames(0.2f);
-        Restart();
+        Game.Restart();
         Assert.True(Active(BOTTOM + "nomalAddMine"));
         Assert.False(Active(BOTTOM + "waitingBarrier"));
         Assert.False(Active(BOTTOM + "unLockedBarrier"));
@@ -220,7 +218,7 @@ public class StartAndFloorsTests
     /// </summary>
     static void StartPlayer()
     {
-        StopSaveTimers();
+        Game.StopSaveTimers();
         Engine.Reset();
         Engine.Scenes = Program.Scenes();
         SceneManager.LoadScene("InitScene");
@@ -250,30 +248,8 @@ public class StartAndFloorsTests
         return null;
     }
 
-    /// <summary>
-    /// Stops the save timers of the games started so far, so that none of them writes its own data
-    /// into this test's save folder while the next game loads or quits.
-    /// </summary>
-    static void StopSaveTimers()
-    {
-        var timers = (System.Collections.Generic.List<Timer>)typeof(ThreadSaveData)
-            .GetField("timers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        lock (timers)
-        {
-            timers.ForEach(t => t.Stop());
-            timers.Clear();
-        }
-    }
-
-    static void Restart()
-    {
-        StopSaveTimers();
-        Game.Restart();
-    }
-
     static void StartWith(long coins, long cash)
     {
-        StopSaveTimers();
         string dir = Game.NewSaveFolder(Game.AGREED, Game.NOVICE_DONE);
         File.WriteAllText(Path.Combine(dir, "TopTitleData.xml"),
             "<TopTitleData><IdleCoins>0</IdleCoins><Coins>" + coins + "</Coins><SuperCash>" + cash + "</SuperCash></TopTitleData>");
