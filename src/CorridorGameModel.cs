@@ -47,6 +47,7 @@ public partial class CorridorGameModel : ICorridorGameModel
         this.messenger.Subscribe<IntAndInt>("msg.miner.click", this.OnMinerClick);
         this.messenger.Subscribe<string>("msg.ad.success", this.ADSuccessCallback);
         messenger.Subscribe<string>("msg.ad.failure", this.ADFailiureCallback);
+        messenger.Subscribe("msg.application.resume", this.OnResume);
     }
 
     private void OnResume()
