@@ -1,0 +1,366 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Digging, the elevator, the car, upgrades, managers and their skills, played through the game's
+/// buttons.
+/// </summary>
+public class ProductionAndManagersTests
+{
+    private const string DIALOG = "UICanvas/ManagerDialog(Clone)";
+
+    [Fact]
+    public void TappedMinerMakesOneTripThatAddsItsFloorsCoins()
+    {
+        NewGame();
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+
+        Press(Floor(1).Find("miner(Clone)"));
+        // A tap while the miner is on its way starts no second trip.
+        Press(Floor(1).Find("miner(Clone)"));
+        Game.Frames(3);
+        Assert.Equal("0", FloorText(1, "mineCoin"));
+        Game.Frames(3);
+        Assert.Equal("35.01", FloorText(1, "mineCoin"));
+
+        Press(Floor(1).Find("miner(Clone)"));
+        Game.Frames(6);
+        Assert.Equal("70.02", FloorText(1, "mineCoin"));
+    }
+
+    [Fact]
+    public void TappedElevatorGoesDownFloorByFloorToItsCapacityAndUnloadsOnTheGround()
+    {
+        NewGame();
+        AddCoins(1000);
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+        Press(Floor(1).Find("miner(Clone)"));
+        Press(Floor(2).Find("miner(Clone)"));
+        Game.Frames(6);
+        Assert.Equal("1.75K", FloorText(2, "mineCoin"));
+
+        Game.Click("Elevator/ElevatorButton");
+        Game.Frames(3.5f);
+        Assert.Equal("0", FloorText(1, "mineCoin"));
+        Assert.Equal("1.75K", FloorText(2, "mineCoin"));
+        // A tap while the elevator is away starts nothing.
+        Game.Click("Elevator/ElevatorButton");
+        Game.Frames(6);
+        Assert.Equal("1.19K", FloorText(2, "mineCoin"));
+        Assert.Equal("0", Game.Text("GroundWarehourse/text"));
+
+        Game.Frames(10);
+        Assert.Equal("595.4", Game.Text("GroundWarehourse/text"));
+        Assert.True(GameObject.Find("GroundWarehourse/green").activeSelf);
+        Assert.False(GameObject.Find("GroundWarehourse/red").activeSelf);
+    }
+
+    [Fact]
+    public void TappedCarSellsTheGroundsCoinsOntoTheTopBar()
+    {
+        NewGame();
+        FillGroundFromFloorOne();
+        Assert.Equal("35.01", Game.Text("GroundWarehourse/text"));
+        Assert.Equal("0", Game.Text("TopTile/coin"));
+
+        Game.Click("Car/Car");
+        Game.Frames(6);
+
+        Assert.Equal("35.01", Game.Text("TopTile/coin"));
+        Assert.Equal("0", Game.Text("GroundWarehourse/text"));
+        Assert.True(GameObject.Find("GroundWarehourse/red").activeSelf);
+        Assert.False(GameObject.Find("GroundWarehourse/green").activeSelf);
+    }
+
+    [Fact]
+    public void CarTappedAtAnEmptyGroundSellsTheNextUnloadWithoutAnotherTap()
+    {
+        NewGame();
+        Game.Frames(1.5f);
+        Game.Click("Car/Car");
+        FillGroundFromFloorOne();
+        Game.Frames(6);
+
+        Assert.Equal("35.01", Game.Text("TopTile/coin"));
+        Assert.Equal("0", Game.Text("GroundWarehourse/text"));
+    }
+
+    [Fact]
+    public void UpgradesSpendCoinsRaiseLevelCostAndSpeedAndPayCashAtTheBandEnd()
+    {
+        NewGame();
+        AddCoins(100000);
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+        BigDecimal before = Coins();
+        BigDecimal cost = CorridorGameModel.Instance.UpgradeNeedCoins(1);
+
+        Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
+        Assert.Equal(before - cost, Coins());
+        Assert.Equal("LV2", FloorText(1, "grade"));
+        Assert.Equal("13.49", FloorText(1, "needCoin"));
+        Assert.Equal("3.83/秒", FloorText(1, "mineSpeed"));
+
+        before = Coins();
+        Game.Click("Elevator/upgrade");
+        Game.Click("Car/upgrade");
+        Assert.Equal(before - 2 * ElevatorModel.UpgradeLift(2), Coins());
+        Assert.Equal("LV2", Game.Text("Elevator/grade"));
+        Assert.Equal("686.4", Game.Text("Elevator/needCoin"));
+        Assert.Equal("78.78/秒", Game.Text("Elevator/elevatorSpeed"));
+        Assert.Equal("LV2", Game.Text("Car/grade"));
+        Assert.Equal("686.4", Game.Text("Car/needCoin"));
+        Assert.Equal("133.52/秒", Game.Text("Car/carSpeed"));
+
+        for (int grade = 3; grade <= 10; grade++)
+        {
+            Assert.Equal("0", Game.Text("TopTile/cash"));
+            Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
+        }
+        Assert.Equal("LV10", FloorText(1, "grade"));
+        Assert.Equal("2", Game.Text("TopTile/cash"));
+    }
+
+    [Fact]
+    public void UpgradesWithTooFewCoinsShowTheToastAndChangeNothing()
+    {
+        NewGame();
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+
+        Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
+        Assert.Equal("金币不足", Game.Text("UICanvas/Toast(Clone)/toastText"));
+        Game.Click("Elevator/upgrade");
+        Game.Click("Car/upgrade");
+        Game.Frames(0.5f);
+
+        Assert.Equal("0", Game.Text("TopTile/coin"));
+        Assert.Equal("LV1", FloorText(1, "grade"));
+        Assert.Equal("LV1", Game.Text("Elevator/grade"));
+        Assert.Equal("573.33", Game.Text("Elevator/needCoin"));
+        Assert.Equal("LV1", Game.Text("Car/grade"));
+    }
+
+    [Fact]
+    public void ManagerDialogHiresFirstFreeThenAtRisingCostEmploysFromTheIdleListAndFires()
+    {
+        NewGame();
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+        Press(Floor(1).Find("mineManager(Clone)"));
+        Game.Frames(0.2f);
+        Assert.Equal("矿层1主管", Game.Text(DIALOG + "/title"));
+        Assert.Equal("0", Game.Text(DIALOG + "/assignCost"));
+        Assert.False(GameObject.Find(DIALOG + "/curManagerContent").activeSelf);
+
+        Game.Click(DIALOG + "/assignBtn");
+        Assert.True(GameObject.Find(DIALOG + "/curManagerContent").activeSelf);
+        Assert.True(Floor(1).Find("mineManager(Clone)/skillBtn").gameObject.activeSelf);
+        Assert.Equal("100", Game.Text(DIALOG + "/assignCost"));
+
+        Game.Click(DIALOG + "/assignBtn");
+        Assert.Equal("金币不足", Game.Text("UICanvas/Toast(Clone)/toastText"));
+        Assert.Empty(Rows());
+
+        AddCoins(150);
+        Game.Click(DIALOG + "/assignBtn");
+        Assert.Equal("50", Game.Text("TopTile/coin"));
+        Assert.Equal("400", Game.Text(DIALOG + "/assignCost"));
+        Assert.Single(Rows());
+
+        string idle = Rows()[0].Find("ManagerName").GetComponent<TextMeshProUGUI>().text;
+        Press(Rows()[0].Find("EmployBtn"));
+        Game.Frames(0.1f);
+        Assert.Equal(idle, Game.Text(DIALOG + "/curName"));
+        Assert.Single(Rows());
+
+        Game.Click(DIALOG + "/cancelBtn");
+        Game.Frames(0.1f);
+        Assert.False(GameObject.Find(DIALOG + "/curManagerContent").activeSelf);
+        Assert.False(Floor(1).Find("mineManager(Clone)/skillBtn").gameObject.activeSelf);
+        Assert.Equal(2, Rows().Count);
+    }
+
+    [Fact]
+    public void ManagedFloorElevatorAndCarRunWithoutTaps()
+    {
+        NewGame();
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+        Hire(Floor(1).Find("mineManager(Clone)"));
+        Hire(GameObject.Find("ElevatorManager").transform);
+        Hire(GameObject.Find("CarManager").transform);
+
+        Game.Frames(6);
+        Assert.Equal("35.01", FloorText(1, "mineCoin"));
+        Game.Frames(25);
+        Assert.True(Coins() >= (BigDecimal)35, "coins " + Coins());
+    }
+
+    [Fact]
+    public void DiscountSkillIsActiveThenCoolingThenReadyAndLowersTheUpgradeCostWhileActive()
+    {
+        NewGame();
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+        ManagerData manager = HireDiscountManagerForFloorOne(1);
+        Transform ui = Floor(1).Find("mineManager(Clone)");
+        BigDecimal cost = CorridorGameModel.Instance.UpgradeNeedCoins(1);
+
+        Press(ui.Find("skillBtn"));
+        Assert.False(ui.Find("skillBtn").gameObject.activeSelf);
+        Assert.True(ui.Find("countDownContent").gameObject.activeSelf);
+        Assert.Equal("00:00:01", ui.Find("countDownText").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal((cost * 0.5f).ToString(), FloorText(1, "needCoin"));
+
+        Assert.True(Engine.RunUntil(() => DateTime.Now > manager.accelerateEndTime && FloorText(1, "needCoin") == cost.ToString()));
+        Assert.True(ui.Find("countDownContent").gameObject.activeSelf);
+        Assert.False(ui.Find("skillBtn").gameObject.activeSelf);
+
+        Assert.True(Engine.RunUntil(() => ui.Find("skillBtn").gameObject.activeSelf));
+        Assert.True(DateTime.Now > manager.coolingEndTime);
+        Assert.False(ui.Find("countDownContent").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ResumingTheAppRecomputesTheFloorManagersSkillStateFromTheClock()
+    {
+        NewGame();
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+        ManagerData manager = HireDiscountManagerForFloorOne(600);
+        Transform ui = Floor(1).Find("mineManager(Clone)");
+        BigDecimal cost = CorridorGameModel.Instance.UpgradeNeedCoins(1);
+        Press(ui.Find("skillBtn"));
+        Game.Frames(1);
+
+        // Away from the app for longer than the skill and its cooling.
+        Engine.Pause(true);
+        manager.accelerateEndTime = DateTime.Now.AddSeconds(-2);
+        manager.coolingEndTime = DateTime.Now.AddSeconds(-1);
+        Engine.Pause(false);
+
+        Assert.True(ui.Find("skillBtn").gameObject.activeSelf);
+        Assert.False(ui.Find("countDownContent").gameObject.activeSelf);
+        Assert.Equal(cost.ToString(), FloorText(1, "needCoin"));
+    }
+
+    /// <summary>
+    /// Game.Start, with the save timers of the games started before stopped first: they would
+    /// otherwise write those games' floors, coins and managers into the new save folder while the
+    /// new game loads from it.
+    /// </summary>
+    private static void NewGame()
+    {
+        FieldInfo field = typeof(ThreadSaveData).GetField("timers", BindingFlags.NonPublic | BindingFlags.Static);
+        List<System.Timers.Timer> timers = (List<System.Timers.Timer>)field.GetValue(null);
+        lock (timers)
+        {
+            foreach (System.Timers.Timer timer in timers)
+            {
+                timer.Dispose();
+            }
+            timers.Clear();
+        }
+        Game.Start();
+    }
+
+    /// <summary>
+    /// Hires floor 1's manager through its dialog and makes it a half-price manager whose skill and
+    /// cooling last the given seconds.
+    /// </summary>
+    private static ManagerData HireDiscountManagerForFloorOne(int seconds)
+    {
+        Hire(Floor(1).Find("mineManager(Clone)"));
+        ManagerData manager = MineManagerPool.getInstance().FindCurManager(1);
+        manager.skillType = ManagerData.SKILL_DISCOUNT;
+        manager.reduceCostPercent = ManagerData.REDUCE_COST_50;
+        manager.skillDurtion = seconds;
+        manager.coolDurtion = seconds;
+        return manager;
+    }
+
+    private static void Hire(Transform managerButton)
+    {
+        Press(managerButton);
+        Game.Frames(0.2f);
+        Game.Click(DIALOG + "/assignBtn");
+        Game.Click(DIALOG + "/closeBtn");
+        Game.Frames(0.2f);
+    }
+
+    /// <summary>
+    /// Floor 1 digs one trip and the elevator carries it to the ground: 35.01 coins.
+    /// </summary>
+    private static void FillGroundFromFloorOne()
+    {
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+        Press(Floor(1).Find("miner(Clone)"));
+        Game.Frames(6);
+        Game.Click("Elevator/ElevatorButton");
+        Game.Frames(10);
+    }
+
+    private static void AddCoins(long coins)
+    {
+        TopTitileGameModel.Instance.AddSumCoins(new BigDecimal(coins));
+    }
+
+    private static BigDecimal Coins()
+    {
+        return TopTitileGameModel.Instance.getData().Coins;
+    }
+
+    /// <summary>
+    /// The n-th floor made in this game (floors added later all bear the same name).
+    /// </summary>
+    private static Transform Floor(int n)
+    {
+        Transform scene = GameObject.Find("SceneView/sceneView").transform;
+        int seen = 0;
+        for (int i = 0; i < scene.childCount; i++)
+        {
+            Transform child = scene.GetChild(i);
+            if (child.name == "corridors(Clone)" && ++seen == n)
+            {
+                return child;
+            }
+        }
+        throw new InvalidOperationException("no floor " + n);
+    }
+
+    private static string FloorText(int n, string name)
+    {
+        return Floor(n).Find("corridorsContent(Clone)/" + name).GetComponent<TextMeshProUGUI>().text;
+    }
+
+    private static List<Transform> Rows()
+    {
+        Transform list = GameObject.Find(DIALOG + "/ListView").transform;
+        List<Transform> rows = new List<Transform>();
+        for (int i = 0; i < list.childCount; i++)
+        {
+            if (list.GetChild(i).name == "ManagerDialogItem(Clone)")
+            {
+                rows.Add(list.GetChild(i));
+            }
+        }
+        return rows;
+    }
+
+    private static void Press(Transform t)
+    {
+        Button button = t.GetComponent<Button>();
+        Assert.True(t.gameObject.activeInHierarchy && button.enabled && button.interactable, t.name + " can't be pressed");
+        button.onClick.Invoke();
+    }
+}
