@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,7 +16,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void TappedMinerMakesOneTripThatAddsItsFloorsCoins()
     {
-        NewGame();
+        Game.Start();
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
 
@@ -37,7 +36,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void TappedElevatorGoesDownFloorByFloorToItsCapacityAndUnloadsOnTheGround()
     {
-        NewGame();
+        Game.Start();
         AddCoins(1000);
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Click("CorridorBottom/useCoinBtn");
@@ -66,7 +65,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void TappedCarSellsTheGroundsCoinsOntoTheTopBar()
     {
-        NewGame();
+        Game.Start();
         FillGroundFromFloorOne();
         Assert.Equal("35.01", Game.Text("GroundWarehourse/text"));
         Assert.Equal("0", Game.Text("TopTile/coin"));
@@ -83,7 +82,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void CarTappedAtAnEmptyGroundSellsTheNextUnloadWithoutAnotherTap()
     {
-        NewGame();
+        Game.Start();
         Game.Frames(1.5f);
         Game.Click("Car/Car");
         FillGroundFromFloorOne();
@@ -96,7 +95,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void UpgradesSpendCoinsRaiseLevelCostAndSpeedAndPayCashAtTheBandEnd()
     {
-        NewGame();
+        Game.Start();
         AddCoins(100000);
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
@@ -132,7 +131,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void UpgradesWithTooFewCoinsShowTheToastAndChangeNothing()
     {
-        NewGame();
+        Game.Start();
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
 
@@ -152,7 +151,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void ManagerDialogHiresFirstFreeThenAtRisingCostEmploysFromTheIdleListAndFires()
     {
-        NewGame();
+        Game.Start();
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
         Press(Floor(1).Find("mineManager(Clone)"));
@@ -192,7 +191,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void ManagedFloorElevatorAndCarRunWithoutTaps()
     {
-        NewGame();
+        Game.Start();
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
         Hire(Floor(1).Find("mineManager(Clone)"));
@@ -208,7 +207,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void DiscountSkillIsActiveThenCoolingThenReadyAndLowersTheUpgradeCostWhileActive()
     {
-        NewGame();
+        Game.Start();
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
         ManagerData manager = HireDiscountManagerForFloorOne(1);
@@ -233,7 +232,7 @@ public class ProductionAndManagersTests
     [Fact]
     public void ResumingTheAppRecomputesTheFloorManagersSkillStateFromTheClock()
     {
-        NewGame();
+        Game.Start();
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
         ManagerData manager = HireDiscountManagerForFloorOne(600);
@@ -251,26 +250,6 @@ public class ProductionAndManagersTests
         Assert.True(ui.Find("skillBtn").gameObject.activeSelf);
         Assert.False(ui.Find("countDownContent").gameObject.activeSelf);
         Assert.Equal(cost.ToString(), FloorText(1, "needCoin"));
-    }
-
-    /// <summary>
-    /// Game.Start, with the save timers of the games started before stopped first: they would
-    /// otherwise write those games' floors, coins and managers into the new save folder while the
-    /// new game loads from it.
-    /// </summary>
-    private static void NewGame()
-    {
-        FieldInfo field = typeof(ThreadSaveData).GetField("timers", BindingFlags.NonPublic | BindingFlags.Static);
-        List<System.Timers.Timer> timers = (List<System.Timers.Timer>)field.GetValue(null);
-        lock (timers)
-        {
-            foreach (System.Timers.Timer timer in timers)
-            {
-                timer.Dispose();
-            }
-            timers.Clear();
-        }
-        Game.Start();
     }
 
     /// <summary>
