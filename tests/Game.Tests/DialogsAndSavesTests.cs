@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Threading;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -205,7 +203,7 @@ public class DialogsAndSavesTests
     [Fact]
     public void QuitAndNewStartBringBackTheMine()
     {
-        StopEarlierSaves();
+        Game.StopSaveTimers();
         Game.NewSaveFolder(Game.AGREED, Game.NOVICE_DONE);
         XmlOperationUtil.GetInstance().SaveData(new TopTitleData { Coins = 5000, SuperCash = 37 }, typeof(TopTitleData));
         Game.Load();
@@ -230,7 +228,7 @@ public class DialogsAndSavesTests
         foreach (string p in paths) before.Add(Game.Text(p));
         string manager = ElevatorManagerPool.getInstance().FindCurManager(GameModel.TYPE_ELEVATOR).name;
 
-        StopEarlierSaves();
+        Game.StopSaveTimers();
         Game.Restart();
         for (int i = 0; i < paths.Length; i++) Assert.Equal(before[i], Game.Text(paths[i]));
         Assert.Equal("LV2", Game.Text("SceneView/sceneView/corridor0/corridorsContent(Clone)/grade"));
@@ -313,26 +311,11 @@ public class DialogsAndSavesTests
     /// </summary>
     static void ComeBackAfter(int seconds, Action whileAway = null)
     {
-        StopEarlierSaves();
+        Game.StopSaveTimers();
         Application.Quit();
         Engine.RunFrame(0.1f);
         whileAway?.Invoke();
         PlayerPrefsUtil.SetInt("msg.game.exit.time", (int)TimeUtils.ConvertDataTimeToLong(DateTime.Now) - seconds);
         Game.Load();
-    }
-
-    /// <summary>
-    /// The games started before keep saving their data and the exit time into the current save
-    /// folder from timer threads; stopped here so that a new start reads what this game saved.
-    /// </summary>
-    static void StopEarlierSaves()
-    {
-        List<System.Timers.Timer> timers = (List<System.Timers.Timer>)typeof(ThreadSaveData)
-            .GetField("timers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        lock (timers)
-        {
-            foreach (System.Timers.Timer timer in timers) timer.Stop();
-        }
-        Thread.Sleep(50);
     }
 }

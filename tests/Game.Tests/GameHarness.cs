@@ -79,6 +79,8 @@ public static class Game
             timers.ForEach(t => t.Stop());
             timers.Clear();
         }
+        // A save already under way finishes first.
+        System.Threading.Thread.Sleep(50);
     }
 
     public static void Frames(float seconds, float delta = 0.1f)
