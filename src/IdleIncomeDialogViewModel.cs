@@ -49,12 +49,13 @@ public class IdleIncomeDialogViewModel : AbstractViewModel
 
     private void ADSuccessCallback(string obj)
     {
-        // On success this dialog hands the amount to the double dialog and destroys itself. That
-        // destroy also posts the undoubled coins through OnDestroy.
+        // On success this dialog hands the amount to the double dialog, which pays it twice, and
+        // destroys itself with nothing left to pay through OnDestroy.
         if (obj.Equals(APP_PLACEMENT))
         {
             DialogFactory.Instance.ShowDialog("DOUBLE_IDLEINCOME_DIALOG");
             messenger.Post<BigDecimal>("double.idleincome", idleCoins);
+            idleCoins = 0;
 
             Destroy(gameObject);
         }

@@ -30,7 +30,7 @@ public class DialogsAndSavesTests
     }
 
     [Fact]
-    public void IdleIncomeVideoFailureLetsTheButtonTryAgainAndSuccessPaysTwiceOnReceive()
+    public void IdleIncomeVideoFailureLetsTheButtonTryAgainAndSuccessPaysTwiceInAllOnReceive()
     {
         BigDecimal rate = StartWithAnIdleIncome();
         ComeBackAfter(7200);
@@ -43,12 +43,12 @@ public class DialogsAndSavesTests
         Assert.True(Button(IDLE + "showVedio").interactable);
 
         Game.Click(IDLE + "showVedio");
+        BigDecimal before = Coins();
         Native("RewardVideoSuccess", "IdleIncome");
         Game.Frames(0.2f);
         GameObject doubleDialog = GameObject.Find(DOUBLE);
         Assert.Equal(idle.ToString(), Game.Text(DOUBLE + "/noDoubleCoins"));
         Assert.Equal((idle * 2).ToString(), Game.Text(DOUBLE + "/toDoubleCoins"));
-        BigDecimal before = Coins();
         Game.Click(DOUBLE + "/receive");
         Game.Frames(0.2f);
         Assert.True(doubleDialog == null);
