@@ -49,11 +49,12 @@ public static class Program
         reader.IsBackground = true;
         reader.Start();
         Stopwatch clock = Stopwatch.StartNew();
-        // The first command waits half a second, for the first scenes to load.
-        double last = 0, resume = 0.5;
+        // The first command waits a second and a half, for the first scenes to load.
+        double last = 0, resume = 1.5;
         while (!Engine.HasQuit)
         {
-            while (clock.Elapsed.TotalSeconds >= resume && commands.TryTake(out string command))
+            // One command a frame, as taps come between frames.
+            if (clock.Elapsed.TotalSeconds >= resume && commands.TryTake(out string command))
             {
                 resume = clock.Elapsed.TotalSeconds + Run(command);
             }
