@@ -59,9 +59,9 @@ public class NoviceGuidanceViewModel : MonoBehaviour
 
     private bool firstStepTwentyThree = true;
 
-    public const int ADD_CAR_MANAGER = 1;
-    public const int ADD_ELEVATOR_MANAGER = 2;
-    public const int ADD_CORRIDORS_MANAGER = 3;
+    public const int ADD_CAR_MANAGER = -2;
+    public const int ADD_ELEVATOR_MANAGER = -1;
+    public const int ADD_CORRIDORS_MANAGER = 1;
 
     /// <summary>
     /// Offsets below an arrow's resting y. With y = 0 the up bounce visits -0.25, 0, -0.8, 0, -0.25
