@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -50,7 +49,7 @@ public class TutorialNativeAnalyticsTests
         Game.Frames(8);
         Assert.Equal("你的员工发现了了不得的东西呢，快打开来看看吧！", DialogText());
         Assert.Contains("Umeng Event MainPage_GuideTask_Process {feature=finish}", Game.Printed(() => Game.Click(CLICK)));
-        Assert.Contains("msg.game.novice.complete=1", File.ReadAllLines(Prefs()));
+        Assert.True(PlayerPrefsUtil.GetBool("msg.game.novice.complete"));
         foreach (string name in HIDDEN)
         {
             Assert.False(GameObject.Find("SceneView/" + name).activeSelf, name);
@@ -229,11 +228,6 @@ public class TutorialNativeAnalyticsTests
     private static string DialogText()
     {
         return Game.Text(GUIDE + "DialogBox(Clone)/Child0");
-    }
-
-    private static string Prefs()
-    {
-        return Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "PlayerPrefs.txt");
     }
 
     /// <summary>
