@@ -23,10 +23,10 @@ public class DialogsAndSavesTests
         ComeBackAfter(3600);
         BigDecimal idle = PaidFor(rate, Game.Text(IDLE + "coin"));
         Assert.Equal((idle * 2).ToString(), Game.Text(IDLE + "doubleCoin"));
-        BigDecimal before = Coins();
+        BigDecimal before = Game.Coins();
         Game.Click(IDLE + "closeBtn");
         Game.Frames(0.2f);
-        Assert.Equal(before + idle, Coins());
+        Assert.Equal(before + idle, Game.Coins());
     }
 
     [Fact]
@@ -37,14 +37,14 @@ public class DialogsAndSavesTests
         BigDecimal idle = PaidFor(rate, Game.Text(IDLE + "coin"));
         Game.Click(IDLE + "showVedio");
         Assert.False(Button(IDLE + "showVedio").interactable);
-        Native("RewardVideoFailure", "IdleIncome");
+        Game.Native("RewardVideoFailure", "IdleIncome");
         Game.Frames(0.2f);
         Assert.Equal("广告展示失败！", Game.Text("UICanvas/Toast(Clone)/toastText"));
         Assert.True(Button(IDLE + "showVedio").interactable);
 
         Game.Click(IDLE + "showVedio");
-        BigDecimal before = Coins();
-        Native("RewardVideoSuccess", "IdleIncome");
+        BigDecimal before = Game.Coins();
+        Game.Native("RewardVideoSuccess", "IdleIncome");
         Game.Frames(0.2f);
         GameObject doubleDialog = GameObject.Find(DOUBLE);
         Assert.Equal(idle.ToString(), Game.Text(DOUBLE + "/noDoubleCoins"));
@@ -52,7 +52,7 @@ public class DialogsAndSavesTests
         Game.Click(DOUBLE + "/receive");
         Game.Frames(0.2f);
         Assert.True(doubleDialog == null);
-        Assert.Equal(before + idle * 2, Coins());
+        Assert.Equal(before + idle * 2, Game.Coins());
     }
 
     [Fact]
@@ -64,7 +64,7 @@ public class DialogsAndSavesTests
         Game.Click("StartBottomDialog/ascension");
         Game.Frames(0.2f);
         Game.Click(PROMOTE + "showVedio");
-        Native("RewardVideoSuccess", "Promote");
+        Game.Native("RewardVideoSuccess", "Promote");
         Game.Frames(1.5f);
         Assert.Equal("03:59:59", Game.Text(PROMOTE + "time"));
         Assert.True(PlayerPrefsUtil.GetBool("msg.game.promote.doubleincome.state"));
@@ -73,10 +73,10 @@ public class DialogsAndSavesTests
         Game.Frames(8);
         Game.Click("Elevator/ElevatorButton");
         Game.Frames(15);
-        Assert.Equal(0, Coins());
+        Assert.Equal(0, Game.Coins());
         Game.Click("Car/Car");
         Game.Frames(8);
-        Assert.Equal(CorridorGameModel.Instance.Alldatas()[0].OnceAddCoins * 2, Coins());
+        Assert.Equal(CorridorGameModel.Instance.Alldatas()[0].OnceAddCoins * 2, Game.Coins());
 
         float left = CarViewModels.remainingTime;
         Assert.InRange(left, 14400 - 33, 14400 - 25);
@@ -93,7 +93,7 @@ public class DialogsAndSavesTests
         Game.Click("StartBottomDialog/ascension");
         Game.Frames(0.2f);
         Game.Click(PROMOTE + "showVedio");
-        Native("RewardVideoFailure", "Promote");
+        Game.Native("RewardVideoFailure", "Promote");
         Game.Frames(0.5f);
         Assert.Equal("广告展示失败！", Game.Text("UICanvas/Toast(Clone)/toastText"));
         Assert.Equal(0, CarViewModels.remainingTime);
@@ -101,7 +101,7 @@ public class DialogsAndSavesTests
         {
             Assert.True(Button(PROMOTE + "showVedio").interactable);
             Game.Click(PROMOTE + "showVedio");
-            Native("RewardVideoSuccess", "Promote");
+            Game.Native("RewardVideoSuccess", "Promote");
             Game.Frames(1.5f);
         }
         Assert.Equal("11:59:57", Game.Text(PROMOTE + "time"));
@@ -161,10 +161,10 @@ public class DialogsAndSavesTests
         Game.Start();
         Game.Click(IDLE + "closeBtn");
         Game.Click("CorridorBottom/useCoinBtn");
-        Native("ChangeSuperCash", "10");
+        Game.Native("ChangeSuperCash", "10");
         Game.Click("CorridorBottom/useCashBtn");
         Game.Frames(0.2f);
-        HireManager(FLOOR1 + "/mineManager(Clone)");
+        Game.Hire(FLOOR1 + "/mineManager(Clone)");
         Game.Click("StartBottomDialog/data");
         Game.Frames(0.2f);
 
@@ -192,7 +192,7 @@ public class DialogsAndSavesTests
         Game.Click(IDLE + "closeBtn");
         Assert.Equal("10", Game.Text("TopTile/coin"));
         Assert.Equal("0/秒", Game.Text("TopTile/idleCoins"));
-        Native("ChangeSuperCash", "25");
+        Game.Native("ChangeSuperCash", "25");
         Assert.Equal("25", Game.Text("TopTile/cash"));
         HireAllThree();
         Assert.Equal("0", Game.Text("TopTile/coin"));
@@ -219,7 +219,7 @@ public class DialogsAndSavesTests
         Game.Frames(8);
         Game.Click("Elevator/ElevatorButton");
         Game.Frames(15);
-        HireManager("ElevatorManager");
+        Game.Hire("ElevatorManager");
         Game.Click("TopTile/setting");
         Game.Frames(0.2f);
         Game.Click(SETTING + "soundBtn");
@@ -242,16 +242,6 @@ public class DialogsAndSavesTests
         return row.GetChild(child).GetComponent<TextMeshProUGUI>().text;
     }
 
-    static BigDecimal Coins()
-    {
-        return TopTitileGameModel.Instance.getData().Coins;
-    }
-
-    static void Native(string method, string value)
-    {
-        GameObject.Find("NativeCallback").SendMessage(method, value);
-    }
-
     static UnityEngine.UI.Button Button(string path)
     {
         return GameObject.Find(path).GetComponent<UnityEngine.UI.Button>();
@@ -270,15 +260,6 @@ public class DialogsAndSavesTests
         return rate;
     }
 
-    static void HireManager(string path)
-    {
-        Game.Click(path);
-        Game.Frames(0.2f);
-        Game.Click("UICanvas/ManagerDialog(Clone)/assignBtn");
-        Game.Click("UICanvas/ManagerDialog(Clone)/closeBtn");
-        Game.Frames(0.2f);
-    }
-
     /// <summary>
     /// Floor 1 for the starting coins, then its manager, the elevator's and the car's, each the
     /// first of its kind and free.
@@ -287,9 +268,9 @@ public class DialogsAndSavesTests
     {
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.2f);
-        HireManager(FLOOR1 + "/mineManager(Clone)");
-        HireManager("ElevatorManager");
-        HireManager("CarManager");
+        Game.Hire(FLOOR1 + "/mineManager(Clone)");
+        Game.Hire("ElevatorManager");
+        Game.Hire("CarManager");
     }
 
     /// <summary>

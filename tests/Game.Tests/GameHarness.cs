@@ -100,6 +100,31 @@ public static class Game
         button.onClick.Invoke();
     }
 
+    public static BigDecimal Coins()
+    {
+        return TopTitileGameModel.Instance.getData().Coins;
+    }
+
+    /// <summary>
+    /// A call from the phone's native side, which reaches the game by SendMessage.
+    /// </summary>
+    public static void Native(string method, string value)
+    {
+        GameObject.Find("NativeCallback").SendMessage(method, value);
+    }
+
+    /// <summary>
+    /// Taps the manager at that path, then hires in its dialog and closes it.
+    /// </summary>
+    public static void Hire(string managerPath)
+    {
+        Click(managerPath);
+        Frames(0.2f);
+        Click("UICanvas/ManagerDialog(Clone)/assignBtn");
+        Click("UICanvas/ManagerDialog(Clone)/closeBtn");
+        Frames(0.2f);
+    }
+
     /// <summary>
     /// What the game prints while the action runs.
     /// </summary>

@@ -99,19 +99,19 @@ public class ProductionAndManagersTests
         AddCoins(100000);
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
-        BigDecimal before = Coins();
+        BigDecimal before = Game.Coins();
         BigDecimal cost = CorridorGameModel.Instance.UpgradeNeedCoins(1);
 
         Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
-        Assert.Equal(before - cost, Coins());
+        Assert.Equal(before - cost, Game.Coins());
         Assert.Equal("LV2", FloorText(1, "grade"));
         Assert.Equal("13.49", FloorText(1, "needCoin"));
         Assert.Equal("3.83/秒", FloorText(1, "mineSpeed"));
 
-        before = Coins();
+        before = Game.Coins();
         Game.Click("Elevator/upgrade");
         Game.Click("Car/upgrade");
-        Assert.Equal(before - 2 * ElevatorModel.UpgradeLift(2), Coins());
+        Assert.Equal(before - 2 * ElevatorModel.UpgradeLift(2), Game.Coins());
         Assert.Equal("LV2", Game.Text("Elevator/grade"));
         Assert.Equal("686.4", Game.Text("Elevator/needCoin"));
         Assert.Equal("78.78/秒", Game.Text("Elevator/elevatorSpeed"));
@@ -194,14 +194,14 @@ public class ProductionAndManagersTests
         Game.Start();
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
-        Hire(Floor(1).Find("mineManager(Clone)"));
-        Hire(GameObject.Find("ElevatorManager").transform);
-        Hire(GameObject.Find("CarManager").transform);
+        Game.Hire("SceneView/sceneView/corridors(Clone)/mineManager(Clone)");
+        Game.Hire("ElevatorManager");
+        Game.Hire("CarManager");
 
         Game.Frames(6);
         Assert.Equal("35.01", FloorText(1, "mineCoin"));
         Game.Frames(25);
-        Assert.True(Coins() >= (BigDecimal)35, "coins " + Coins());
+        Assert.True(Game.Coins() >= (BigDecimal)35, "coins " + Game.Coins());
     }
 
     [Fact]
@@ -258,22 +258,13 @@ public class ProductionAndManagersTests
     /// </summary>
     private static ManagerData HireDiscountManagerForFloorOne(int seconds)
     {
-        Hire(Floor(1).Find("mineManager(Clone)"));
+        Game.Hire("SceneView/sceneView/corridors(Clone)/mineManager(Clone)");
         ManagerData manager = MineManagerPool.getInstance().FindCurManager(1);
         manager.skillType = ManagerData.SKILL_DISCOUNT;
         manager.reduceCostPercent = ManagerData.REDUCE_COST_50;
         manager.skillDurtion = seconds;
         manager.coolDurtion = seconds;
         return manager;
-    }
-
-    private static void Hire(Transform managerButton)
-    {
-        Press(managerButton);
-        Game.Frames(0.2f);
-        Game.Click(DIALOG + "/assignBtn");
-        Game.Click(DIALOG + "/closeBtn");
-        Game.Frames(0.2f);
     }
 
     /// <summary>
@@ -292,11 +283,6 @@ public class ProductionAndManagersTests
     private static void AddCoins(long coins)
     {
         TopTitileGameModel.Instance.AddSumCoins(new BigDecimal(coins));
-    }
-
-    private static BigDecimal Coins()
-    {
-        return TopTitileGameModel.Instance.getData().Coins;
     }
 
     /// <summary>

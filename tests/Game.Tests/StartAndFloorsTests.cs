@@ -91,7 +91,7 @@ public class StartAndFloorsTests
         Assert.Equal("0", Game.Text("TopTile/coin"));
         Game.Frames(2.5f);
 
-        Native("ChangeSuperCash", "15");
+        Game.Native("ChangeSuperCash", "15");
         Game.Click(BOTTOM + "useCashBtn");
         Game.Frames(0.2f);
         Assert.Equal(2, Floors());
@@ -124,7 +124,7 @@ public class StartAndFloorsTests
         Assert.Equal("99", Game.Text(BOTTOM + "cashText"));
 
         Assert.Contains("showRewardVideo(barrier)", Game.Printed(() => Game.Click(BOTTOM + "Rewardbtn")));
-        Native("RewardVideoSuccess", "barrier");
+        Game.Native("RewardVideoSuccess", "barrier");
         Game.Frames(0.2f);
         Assert.StartsWith("01:59:5", Game.Text(BOTTOM + "remainingTime"));
         Assert.Equal("79", Game.Text(BOTTOM + "cashText"));
@@ -279,10 +279,5 @@ public class StartAndFloorsTests
     static bool Active(string path)
     {
         return GameObject.Find(path).activeInHierarchy;
-    }
-
-    static void Native(string method, string arg)
-    {
-        GameObject.Find("NativeCallback").SendMessage(method, arg);
     }
 }

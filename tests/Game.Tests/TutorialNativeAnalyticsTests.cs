@@ -26,7 +26,7 @@ public class TutorialNativeAnalyticsTests
         PlayTutorialToManagers();
         foreach (string path in new[] { FLOOR + "mineManager(Clone)", "ElevatorManager", "CarManager" })
         {
-            Hire(path);
+            Game.Hire(path);
         }
         Assert.Equal("在你忙碌的时间里，你的矿山也会持续产生收益，记得回来领取哦！", DialogText());
 
@@ -79,13 +79,13 @@ public class TutorialNativeAnalyticsTests
         Game.Frames(0.2f);
         Game.Click(DIALOG + "closeBtn");
         Game.Frames(0.2f);
-        Hire("ElevatorManager");
-        Hire("CarManager");
-        Hire("CarManager");
+        Game.Hire("ElevatorManager");
+        Game.Hire("CarManager");
+        Game.Hire("CarManager");
         Assert.Equal("金币不足", Game.Text("UICanvas/Toast(Clone)/toastText"));
         Assert.False(GameObject.Find(CLICK).activeSelf);
 
-        Hire(FLOOR + "mineManager(Clone)");
+        Game.Hire(FLOOR + "mineManager(Clone)");
         Assert.True(GameObject.Find(CLICK).activeSelf);
         Assert.Equal("在你忙碌的时间里，你的矿山也会持续产生收益，记得回来领取哦！", DialogText());
     }
@@ -99,7 +99,7 @@ public class TutorialNativeAnalyticsTests
         Game.Frames(0.2f);
         foreach (string path in new[] { FLOOR + "mineManager(Clone)", "ElevatorManager", "CarManager" })
         {
-            Hire(path);
+            Game.Hire(path);
         }
         TopTitleData data = TopTitileGameModel.Instance.getData();
         BigDecimal idle = data.IdleCoins;
@@ -153,9 +153,9 @@ public class TutorialNativeAnalyticsTests
             Game.Start();
             Game.Click("CorridorBottom/useCoinBtn");
             Game.Frames(0.2f);
-            Hire(FLOOR + "mineManager(Clone)");
-            Hire("ElevatorManager");
-            Hire("CarManager");
+            Game.Hire(FLOOR + "mineManager(Clone)");
+            Game.Hire("ElevatorManager");
+            Game.Hire("CarManager");
             Game.Click("StartBottomDialog/data");
             Engine.Pause(true);
             Engine.Pause(false);
@@ -214,15 +214,6 @@ public class TutorialNativeAnalyticsTests
         Game.Click(CLICK);
         Game.Frames(0.2f);
         Assert.False(GameObject.Find(CLICK).activeSelf);
-    }
-
-    private static void Hire(string manager)
-    {
-        Game.Click(manager);
-        Game.Frames(0.2f);
-        Game.Click(DIALOG + "assignBtn");
-        Game.Click(DIALOG + "closeBtn");
-        Game.Frames(0.2f);
     }
 
     private static string DialogText()
