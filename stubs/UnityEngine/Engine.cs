@@ -68,7 +68,6 @@ namespace UnityEngine
 
         public static SceneList Scenes { get; set; } = new SceneList();
         public static bool HasQuit { get; private set; }
-        public static int FrameCount { get; private set; }
         internal static bool QuitRequested { get; set; }
         internal static bool BackKeyThisFrame { get; private set; }
         private static bool backKeyPending;
@@ -95,7 +94,6 @@ namespace UnityEngine
             HasQuit = false;
             QuitRequested = false;
             backKeyPending = false;
-            FrameCount = 0;
             Time.time = 0;
             Time.deltaTime = 0;
             context = new LoopContext();
@@ -152,7 +150,6 @@ namespace UnityEngine
                 return;
             }
             SynchronizationContext.SetSynchronizationContext(context);
-            FrameCount++;
             Time.deltaTime = delta;
             Time.time += delta;
             BackKeyThisFrame = backKeyPending;

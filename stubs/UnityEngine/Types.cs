@@ -258,11 +258,6 @@ namespace UnityEngine
         {
             Set(key, value.ToString("R", CultureInfo.InvariantCulture));
         }
-
-        public static bool HasKey(string key)
-        {
-            return Get(key) != null;
-        }
     }
 
     public static class Resources
