@@ -78,7 +78,7 @@ public static class Program
             case "show":
                 foreach (GameObject root in Engine.Roots)
                 {
-                    Show(root.transform, root.name);
+                    Show(root);
                 }
                 return 0;
             case "click":
@@ -100,27 +100,26 @@ public static class Program
         }
     }
 
-    private static void Show(Transform t, string path)
+    /// <summary>
+    /// Each active text and button under the root, with its object's path.
+    /// </summary>
+    private static void Show(GameObject root)
     {
-        if (!t.gameObject.activeInHierarchy)
+        foreach (Behaviour b in root.GetComponentsInChildren<Behaviour>())
         {
-            return;
-        }
-        foreach (Behaviour b in t.gameObject.GetComponentsInChildren<Behaviour>())
-        {
-            if (b.transform == t && b is TextMeshProUGUI text && text.enabled)
+            string path = b.gameObject.name;
+            for (Transform p = b.transform.parent; p != null; p = p.parent)
+            {
+                path = p.gameObject.name + "/" + path;
+            }
+            if (b is TextMeshProUGUI text && text.enabled)
             {
                 Console.WriteLine(path + ": " + text.text);
             }
-            if (b.transform == t && b is Button button)
+            if (b is Button button)
             {
                 Console.WriteLine(path + " [button" + (button.enabled && button.interactable ? "]" : ", can't be pressed]"));
             }
-        }
-        for (int i = 0; i < t.childCount; i++)
-        {
-            Transform child = t.GetChild(i);
-            Show(child, path + "/" + child.gameObject.name);
         }
     }
 

@@ -154,7 +154,7 @@ namespace BFF
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("Exception: " + e);
+                    Engine.Print(e);
                 }
             }
         }

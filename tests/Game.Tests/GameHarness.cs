@@ -47,13 +47,45 @@ public static class Game
     /// </summary>
     public static void Load()
     {
-        StopSaveTimers();
         TopTitileGameModel before = TopTitileGameModel.Instance;
+        Boot();
+        Assert.True(Engine.RunUntil(() => TopTitileGameModel.Instance != before), "the game scene did not start");
+        Frames(0.2f);
+    }
+
+    /// <summary>
+    /// Loads InitScene as the player does and runs the first frames, without waiting for the game.
+    /// </summary>
+    public static void Boot()
+    {
+        StopSaveTimers();
         Engine.Reset();
         Engine.Scenes = Program.Scenes();
         SceneManager.LoadScene("InitScene");
-        Assert.True(Engine.RunUntil(() => TopTitileGameModel.Instance != before), "the game scene did not start");
-        Frames(0.2f);
+        Frames(0.3f);
+    }
+
+    /// <summary>
+    /// The object at that path if the scene holds it, without making a placeholder.
+    /// </summary>
+    public static GameObject Live(string path)
+    {
+        string[] names = path.Split('/');
+        foreach (GameObject root in Engine.Roots)
+        {
+            Transform t = root.name == names[0] ? root.transform : null;
+            for (int i = 1; i < names.Length && t != null; i++)
+            {
+                Transform next = null;
+                for (int c = 0; c < t.childCount && next == null; c++)
+                {
+                    if (t.GetChild(c).gameObject.name == names[i]) next = t.GetChild(c);
+                }
+                t = next;
+            }
+            if (t != null) return t.gameObject;
+        }
+        return null;
     }
 
     /// <summary>

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -19,8 +18,8 @@ public class StartAndFloorsTests
     {
         Game.NewSaveFolder();
         GameSceneController before = GameSceneController.Instance;
-        StartPlayer();
-        Assert.NotNull(Live(PRIVACY));
+        Game.Boot();
+        Assert.NotNull(Game.Live(PRIVACY));
 
         string printed = Game.Printed(() =>
         {
@@ -39,8 +38,8 @@ public class StartAndFloorsTests
         Application.Quit();
         Engine.RunFrame(0.1f);
         before = GameSceneController.Instance;
-        StartPlayer();
-        Assert.Null(Live(PRIVACY));
+        Game.Boot();
+        Assert.Null(Game.Live(PRIVACY));
         Assert.True(Engine.RunUntil(() => GameSceneController.Instance != before), "no game scene on the second run");
     }
 
@@ -48,13 +47,13 @@ public class StartAndFloorsTests
     public void RefusingConsentOrTheBackKeyInTheLoadingSceneQuitsAndTheDialogComesBack()
     {
         Game.NewSaveFolder();
-        StartPlayer();
+        Game.Boot();
         Game.Click(PRIVACY + "/exit");
         Engine.RunFrame(0.1f);
         Assert.True(Engine.HasQuit);
 
-        StartPlayer();
-        Assert.NotNull(Live(PRIVACY));
+        Game.Boot();
+        Assert.NotNull(Game.Live(PRIVACY));
         Engine.PressBackKey();
         Engine.RunFrame(0.1f);
         Assert.True(Engine.HasQuit);
@@ -211,41 +210,6 @@ public class StartAndFloorsTests
         Game.Click(BOTTOM + "unLockedBarrier");
         Assert.False(Active("CorridorBackground/barrier10"));
         Assert.True(Active("CorridorBackground/barrier20"));
-    }
-
-    /// <summary>
-    /// Loads InitScene as the player does and runs the first frames, without waiting for the game.
-    /// </summary>
-    static void StartPlayer()
-    {
-        Game.StopSaveTimers();
-        Engine.Reset();
-        Engine.Scenes = Program.Scenes();
-        SceneManager.LoadScene("InitScene");
-        Game.Frames(0.3f);
-    }
-
-    /// <summary>
-    /// The object at that path if the scene holds it, without making a placeholder.
-    /// </summary>
-    static GameObject Live(string path)
-    {
-        string[] names = path.Split('/');
-        foreach (GameObject root in Engine.Roots.Where(r => r.name == names[0]))
-        {
-            Transform t = root.transform;
-            for (int i = 1; i < names.Length && t != null; i++)
-            {
-                Transform next = null;
-                for (int c = 0; c < t.childCount; c++)
-                {
-                    if (t.GetChild(c).gameObject.name == names[i]) next = t.GetChild(c);
-                }
-                t = next;
-            }
-            if (t != null) return t.gameObject;
-        }
-        return null;
     }
 
     static void StartWith(long coins, long cash)

@@ -63,7 +63,7 @@ public class TutorialNativeAnalyticsTests
             Assert.True(GameObject.Find("SceneView/" + name).activeSelf, name);
         }
         Game.Frames(0.2f);
-        Assert.Null(Child(GameObject.Find("UICanvas").transform, "NoviceGuidance"));
+        Assert.Null(Game.Live("UICanvas/NoviceGuidance"));
 
         Game.Restart();
         Assert.Null(GameSceneController.Instance.GetComponent<NoviceGuidanceViewModel>());
@@ -219,20 +219,5 @@ public class TutorialNativeAnalyticsTests
     private static string DialogText()
     {
         return Game.Text(GUIDE + "DialogBox(Clone)/Child0");
-    }
-
-    /// <summary>
-    /// The child of that name, without making a placeholder for a missing one.
-    /// </summary>
-    private static Transform Child(Transform parent, string name)
-    {
-        for (int i = 0; i < parent.childCount; i++)
-        {
-            if (parent.GetChild(i).gameObject.name == name)
-            {
-                return parent.GetChild(i);
-            }
-        }
-        return null;
     }
 }
