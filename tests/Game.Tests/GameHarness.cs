@@ -127,8 +127,13 @@ public static class Game
 
     public static void Click(string path)
     {
-        Button button = GameObject.Find(path).GetComponent<Button>();
-        Assert.True(button.gameObject.activeInHierarchy && button.enabled && button.interactable, path + " can't be pressed");
+        Press(GameObject.Find(path).transform);
+    }
+
+    public static void Press(Transform t)
+    {
+        Button button = t.GetComponent<Button>();
+        Assert.True(t.gameObject.activeInHierarchy && button.enabled && button.interactable, t.name + " can't be pressed");
         button.onClick.Invoke();
     }
 

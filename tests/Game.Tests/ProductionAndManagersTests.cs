@@ -20,15 +20,15 @@ public class ProductionAndManagersTests
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
 
-        Press(Floor(1).Find("miner(Clone)"));
+        Game.Press(Floor(1).Find("miner(Clone)"));
         // A tap while the miner is on its way starts no second trip.
-        Press(Floor(1).Find("miner(Clone)"));
+        Game.Press(Floor(1).Find("miner(Clone)"));
         Game.Frames(3);
         Assert.Equal("0", FloorText(1, "mineCoin"));
         Game.Frames(3);
         Assert.Equal("35.01", FloorText(1, "mineCoin"));
 
-        Press(Floor(1).Find("miner(Clone)"));
+        Game.Press(Floor(1).Find("miner(Clone)"));
         Game.Frames(6);
         Assert.Equal("70.02", FloorText(1, "mineCoin"));
     }
@@ -41,8 +41,8 @@ public class ProductionAndManagersTests
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
-        Press(Floor(1).Find("miner(Clone)"));
-        Press(Floor(2).Find("miner(Clone)"));
+        Game.Press(Floor(1).Find("miner(Clone)"));
+        Game.Press(Floor(2).Find("miner(Clone)"));
         Game.Frames(6);
         Assert.Equal("1.75K", FloorText(2, "mineCoin"));
 
@@ -102,7 +102,7 @@ public class ProductionAndManagersTests
         BigDecimal before = Game.Coins();
         BigDecimal cost = CorridorGameModel.Instance.UpgradeNeedCoins(1);
 
-        Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
+        Game.Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
         Assert.Equal(before - cost, Game.Coins());
         Assert.Equal("LV2", FloorText(1, "grade"));
         Assert.Equal("13.49", FloorText(1, "needCoin"));
@@ -122,7 +122,7 @@ public class ProductionAndManagersTests
         for (int grade = 3; grade <= 10; grade++)
         {
             Assert.Equal("0", Game.Text("TopTile/cash"));
-            Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
+            Game.Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
         }
         Assert.Equal("LV10", FloorText(1, "grade"));
         Assert.Equal("2", Game.Text("TopTile/cash"));
@@ -135,7 +135,7 @@ public class ProductionAndManagersTests
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
 
-        Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
+        Game.Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
         Assert.Equal("金币不足", Game.Text("UICanvas/Toast(Clone)/toastText"));
         Game.Click("Elevator/upgrade");
         Game.Click("Car/upgrade");
@@ -154,7 +154,7 @@ public class ProductionAndManagersTests
         Game.Start();
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
-        Press(Floor(1).Find("mineManager(Clone)"));
+        Game.Press(Floor(1).Find("mineManager(Clone)"));
         Game.Frames(0.2f);
         Assert.Equal("矿层1主管", Game.Text(DIALOG + "/title"));
         Assert.Equal("0", Game.Text(DIALOG + "/assignCost"));
@@ -176,7 +176,7 @@ public class ProductionAndManagersTests
         Assert.Single(Rows());
 
         string idle = Rows()[0].Find("ManagerName").GetComponent<TextMeshProUGUI>().text;
-        Press(Rows()[0].Find("EmployBtn"));
+        Game.Press(Rows()[0].Find("EmployBtn"));
         Game.Frames(0.1f);
         Assert.Equal(idle, Game.Text(DIALOG + "/curName"));
         Assert.Single(Rows());
@@ -214,7 +214,7 @@ public class ProductionAndManagersTests
         Transform ui = Floor(1).Find("mineManager(Clone)");
         BigDecimal cost = CorridorGameModel.Instance.UpgradeNeedCoins(1);
 
-        Press(ui.Find("skillBtn"));
+        Game.Press(ui.Find("skillBtn"));
         Assert.False(ui.Find("skillBtn").gameObject.activeSelf);
         Assert.True(ui.Find("countDownContent").gameObject.activeSelf);
         Assert.Equal("00:00:01", ui.Find("countDownText").GetComponent<TextMeshProUGUI>().text);
@@ -238,7 +238,7 @@ public class ProductionAndManagersTests
         ManagerData manager = HireDiscountManagerForFloorOne(600);
         Transform ui = Floor(1).Find("mineManager(Clone)");
         BigDecimal cost = CorridorGameModel.Instance.UpgradeNeedCoins(1);
-        Press(ui.Find("skillBtn"));
+        Game.Press(ui.Find("skillBtn"));
         Game.Frames(1);
 
         // Away from the app for longer than the skill and its cooling.
@@ -274,7 +274,7 @@ public class ProductionAndManagersTests
     {
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Frames(0.5f);
-        Press(Floor(1).Find("miner(Clone)"));
+        Game.Press(Floor(1).Find("miner(Clone)"));
         Game.Frames(6);
         Game.Click("Elevator/ElevatorButton");
         Game.Frames(10);
@@ -320,12 +320,5 @@ public class ProductionAndManagersTests
             }
         }
         return rows;
-    }
-
-    private static void Press(Transform t)
-    {
-        Button button = t.GetComponent<Button>();
-        Assert.True(t.gameObject.activeInHierarchy && button.enabled && button.interactable, t.name + " can't be pressed");
-        button.onClick.Invoke();
     }
 }
