@@ -69,7 +69,7 @@ public static class Program
     /// <summary>
     /// Carries out one command; gives the seconds to let the game run before the next.
     /// </summary>
-    private static double Run(string line)
+    public static double Run(string line)
     {
         Console.WriteLine("> " + line);
         string[] parts = line.Trim().Split(new[] { ' ' }, 2);
@@ -107,10 +107,10 @@ public static class Program
     {
         foreach (Behaviour b in root.GetComponentsInChildren<Behaviour>())
         {
-            string path = b.gameObject.name;
+            string path = Name(b.transform);
             for (Transform p = b.transform.parent; p != null; p = p.parent)
             {
-                path = p.gameObject.name + "/" + path;
+                path = Name(p) + "/" + path;
             }
             if (b is TextMeshProUGUI text && text.enabled)
             {
@@ -162,7 +162,7 @@ public static class Program
 
     private static void Match(Transform t, string[] names, int index, List<Transform> found)
     {
-        if (t.gameObject.name != names[index])
+        if (Name(t) != names[index])
         {
             return;
         }
@@ -175,5 +175,21 @@ public static class Program
         {
             Match(t.GetChild(i), names, index + 1, found);
         }
+    }
+
+    /// <summary>
+    /// The object's name, and [2], [3], ... after it for the second and later of the siblings that share it.
+    /// </summary>
+    private static string Name(Transform t)
+    {
+        int same = 1;
+        for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++)
+        {
+            if (t.parent.GetChild(i).gameObject.name == t.gameObject.name)
+            {
+                same++;
+            }
+        }
+        return same == 1 ? t.gameObject.name : t.gameObject.name + "[" + same + "]";
     }
 }

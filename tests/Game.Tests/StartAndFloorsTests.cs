@@ -106,6 +106,23 @@ public class StartAndFloorsTests
     }
 
     [Fact]
+    public void PlayerNamesTheSecondOfSameNamedFloorsSoItsMinerCanBeTapped()
+    {
+        const string FLOORS = "SceneView/sceneView/corridors(Clone)";
+        StartWith(1010, 0);
+        Game.Click(BOTTOM + "useCoinBtn");
+        Game.Click(BOTTOM + "useCoinBtn");
+        Game.Frames(0.5f);
+        Assert.Contains(FLOORS + "[2]/miner(Clone) [button]", Game.Printed(() => Program.Run("show")));
+
+        Program.Run("click " + FLOORS + "[2]/miner(Clone)");
+        Game.Frames(7);
+        string shown = Game.Printed(() => Program.Run("show"));
+        Assert.Contains(FLOORS + "[2]/corridorsContent(Clone)/mineCoin: 1.75K", shown);
+        Assert.Contains(FLOORS + "/corridorsContent(Clone)/mineCoin: 0" + System.Environment.NewLine, shown);
+    }
+
+    [Fact]
     public void TenthFloorBarrierWaitsForCoinsIsCutByAVideoEndedByCashThenRemoved()
     {
         StartWith(100000000000000, 200);
