@@ -77,10 +77,10 @@ public class CarGameModel
         if (isUpgrade)
         {
             carModel.Upgrade();
-            messenger.Post("msg.car.view.update", carModel);
             // The diamond reward only goes out on an upgrade that reaches a band end, otherwise it
             // is 0.
             TopTitileGameModel.Instance.AddCash(carModel.UpdateSpeedCash(isUpgrade, carModel.CarData.Grade));
+            messenger.Post("msg.car.view.update", carModel);
             messenger.Post("msg.car.upgradle.need.coins", carModel.CarData.UpGradeNeedCoins * discount);
             SendEvent(carModel.CarData.Grade);
         }

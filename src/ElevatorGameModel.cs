@@ -75,10 +75,10 @@ public class ElevatorGameModel
         if (obj)
         {
             elevatorModel.upGrade(corridorCount);
-            messenger.Post("msg.elevator.view.update", elevatorModel);
             // Cash reward for the new grade goes through the singleton, so TopTitileGameModel must
             // be built before any upgrade.
             TopTitileGameModel.Instance.AddCash(elevatorModel.UpdateSpeedCash(obj, elevatorModel.ElevatorData.Grade));
+            messenger.Post("msg.elevator.view.update", elevatorModel);
             // Reposts the price of the next grade with the current discount applied.
             messenger.Post("msg.elevator.upgradle.need.coins", elevatorModel.ElevatorData.UpGradeNeedCoins * discount);
             SendEvent(elevatorModel.ElevatorData.Grade);

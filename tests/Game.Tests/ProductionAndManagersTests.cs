@@ -126,6 +126,16 @@ public class ProductionAndManagersTests
         }
         Assert.Equal("LV10", FloorText(1, "grade"));
         Assert.Equal("2", Game.Text("TopTile/cash"));
+
+        // The elevator's and the car's labels show the next band's cash as soon as LV10 is reached.
+        for (int grade = 3; grade <= 10; grade++)
+        {
+            Game.Click("Elevator/upgrade");
+            Game.Click("Car/upgrade");
+        }
+        Assert.Equal("6", Game.Text("TopTile/cash"));
+        Assert.Equal("+4", Game.Text("Elevator/cashProgressBar/CashText/Cash"));
+        Assert.Equal("+4", Game.Text("Car/cashProgressBar/CashText/Cash"));
     }
 
     [Fact]
