@@ -458,11 +458,11 @@ public class GameModel
                 // The payment result is passed in; a failed payment leaves the cart unchanged but
                 // still resets its idle income.
                 BigDecimal carPrice = carGameModel.UpGrade(topTitileGameModel.Upgrade(carGameModel.GetUpGradeNeedCoins()));
-                topTitileGameModel.CaculateCarIndleIncome(carPrice);
+                topTitileGameModel.CaculateCarIndleIncome(isCarHaveManager ? carPrice : 0);
                 break;
             case TYPE_ELEVATOR:
                 BigDecimal price = elevatorGameModel.UpGrade(topTitileGameModel.Upgrade(elevatorGameModel.GetUpGradeNeedCoins()), corridorCount);
-                topTitileGameModel.CaculateElevatorIndleIncome(price);
+                topTitileGameModel.CaculateElevatorIndleIncome(isElevatorHaveManager ? price : 0);
 
                 break;
             default:
@@ -489,7 +489,7 @@ public class GameModel
                 // new shaft.
                 corridorCount++;
                 BigDecimal corridorPrice = elevatorGameModel.AddCorridor(corridorCount);
-                topTitileGameModel.CaculateElevatorIndleIncome(corridorPrice);
+                topTitileGameModel.CaculateElevatorIndleIncome(isElevatorHaveManager ? corridorPrice : 0);
                 messenger.Post("msg.step.mine");
             }
         }
@@ -500,7 +500,7 @@ public class GameModel
                 corridorGameModel.CreateCorridor(obj);
                 corridorCount++;
                 BigDecimal corridorPrice = elevatorGameModel.AddCorridor(corridorCount);
-                topTitileGameModel.CaculateElevatorIndleIncome(corridorPrice);
+                topTitileGameModel.CaculateElevatorIndleIncome(isElevatorHaveManager ? corridorPrice : 0);
             }
         }
     }

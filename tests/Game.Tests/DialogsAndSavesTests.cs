@@ -194,8 +194,20 @@ public class DialogsAndSavesTests
         Assert.Equal("0/秒", Game.Text("TopTile/idleCoins"));
         Game.Native("ChangeSuperCash", "25");
         Assert.Equal("25", Game.Text("TopTile/cash"));
-        HireAllThree();
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.2f);
         Assert.Equal("0", Game.Text("TopTile/coin"));
+        Game.Hire(FLOOR1 + "/mineManager(Clone)");
+
+        // Upgrades and a new floor count the elevator's and the car's yield only once they have managers.
+        TopTitileGameModel.Instance.AddSumCoins(new BigDecimal(10000));
+        Game.Click("Car/upgrade");
+        Game.Click("Elevator/upgrade");
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.2f);
+        Assert.Equal("0/秒", Game.Text("TopTile/idleCoins"));
+        Game.Hire("ElevatorManager");
+        Game.Hire("CarManager");
         Assert.Equal(TopTitileGameModel.Instance.getData().IdleCoins + "/秒", Game.Text("TopTile/idleCoins"));
         Assert.NotEqual("0/秒", Game.Text("TopTile/idleCoins"));
     }
