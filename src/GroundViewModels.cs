@@ -18,15 +18,11 @@ public class GroundViewModels : MonoBehaviour
         groundView = GameObject.Find("GroundWarehourse").GetComponent<GroundView>();
         var ctx = gameObject.GetContext();
         messenger = ctx.Get<Messenger>();
-        messenger.Subscribe<BigDecimal>("msg.ground.view.update",UpdateGroundView);
-    }
-
-    void Start()
-    {
         // Both lights stay off until the first coin update, so no state is shown before data
         // arrives.
         groundView.red.SetActive(false);
         groundView.green.SetActive(false);
+        messenger.Subscribe<BigDecimal>("msg.ground.view.update",UpdateGroundView);
     }
 
     private void UpdateGroundView(BigDecimal groundCoins)

@@ -37,6 +37,8 @@ public class ProductionAndManagersTests
     public void TappedElevatorGoesDownFloorByFloorToItsCapacityAndUnloadsOnTheGround()
     {
         Game.Start();
+        Assert.True(GameObject.Find("GroundWarehourse/red").activeSelf);
+        Assert.False(GameObject.Find("GroundWarehourse/green").activeSelf);
         AddCoins(1000);
         Game.Click("CorridorBottom/useCoinBtn");
         Game.Click("CorridorBottom/useCoinBtn");
