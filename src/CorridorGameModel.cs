@@ -466,6 +466,9 @@ public partial class CorridorGameModel
         // A wait end time that is already past, for example after time away, finishes the barrier
         // at once instead of starting a timer.
         double remainTime = (this.corridorBottomModel.WaitEndTime - DateTime.Now).TotalSeconds;
+        // Any running barrier timer is cancelled first, so a restart after an ad reward never
+        // leaves two timers posting ticks, nor one that finishes the barrier a second time.
+        if (this.barrierTimer != null) this.barrierTimer.Cancel();
 
         //以防时间结算问题
         if (remainTime <= 0)
@@ -475,9 +478,6 @@ public partial class CorridorGameModel
         }
 
         this.messenger.Post("msg.barrier.waiting.start", this.corridorBottomModel.TotalWaitingTime);
-        // Any running barrier timer is cancelled first, so a restart after an ad reward never
-        // leaves two timers posting ticks.
-        if (this.barrierTimer != null) this.barrierTimer.Cancel();
         this.barrierTimer =
             new CountDownTimer(-10, (int) remainTime, this.OnBarrierTick, () => { this.OnBarrierFinish(false); });
     }

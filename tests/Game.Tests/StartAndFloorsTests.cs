@@ -151,12 +151,36 @@ public class StartAndFloorsTests
         Assert.Equal("31", Game.Text("TopTile/cash"));
         Assert.True(Active(BOTTOM + "unLockedBarrier"));
         Assert.False(Active(BOTTOM + "waitingBarrier"));
+        string left = Game.Text(BOTTOM + "remainingTime");
+        Game.Frames(2);
+        Assert.Equal(left, Game.Text(BOTTOM + "remainingTime"));
 
         Game.Click(BOTTOM + "unLockedBarrier");
         Game.Frames(0.2f);
         Assert.True(Active(BOTTOM + "nomalAddMine"));
         Assert.False(Active(BOTTOM + "unLockedBarrier"));
         Assert.False(Active("CorridorBackground/barrier10"));
+    }
+
+    [Fact]
+    public void FiveVideosEndTheBarrierWaitAndItsTimer()
+    {
+        StartWith(100000000000000, 200);
+        AddFloorsWithCash(9);
+        Game.Click(BOTTOM + "lockedBarrier");
+        string printed = Game.Printed(() =>
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                Game.Native("RewardVideoSuccess", "barrier");
+                Game.Frames(0.2f);
+            }
+        });
+        Assert.True(Active(BOTTOM + "unLockedBarrier"));
+        Assert.Single(Regex.Matches(printed, "MainPage_BlockLevel_Clicked"));
+        string left = Game.Text(BOTTOM + "remainingTime");
+        Game.Frames(2);
+        Assert.Equal(left, Game.Text(BOTTOM + "remainingTime"));
     }
 
     [Fact]
