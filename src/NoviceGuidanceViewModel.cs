@@ -1062,6 +1062,8 @@ public class NoviceGuidanceViewModel : MonoBehaviour
         noviceGuidanceView.carUpGradeBtn.SetActive(true);
         noviceGuidanceView.elevatorUpGradeBtn.SetActive(true);
         noviceGuidanceView.miningSuperCoinsBtn.SetActive(true);
+        noviceGuidanceView.elevatorSkill.SetActive(true);
+        noviceGuidanceView.carSkill.SetActive(true);
         Destroy(mask);
         Destroy(GuidePeople);
         Destroy(DialogBox);

@@ -17,7 +17,7 @@ public class TutorialNativeAnalyticsTests
     private static readonly string[] HIDDEN =
     {
         "buttonSign", "buttonWheel", "buttonData", "buttonMap", "buttonAscension",
-        "carUpGradeBtn", "elevatorUpGradeBtn", "miningSuperCoinsBtn"
+        "carUpGradeBtn", "elevatorUpGradeBtn", "miningSuperCoinsBtn", "elevatorSkill", "carSkill"
     };
 
     [Fact]
