@@ -76,6 +76,7 @@ public class MineOverviewListView : ClassicSRIA<MineOverviewViewHolder>
 			return;
 		}
 		vh.photo.sprite = sprites [managerData.imageId];
+		vh.skillImage.color = Color.white;
 		vh.name.SetText (managerData.name);
 		vh.level.SetText (managerData.level);
 		Color levelColor;
