@@ -118,9 +118,9 @@ public class MinerGameModel
         {
             MinerStatusData status = this.minerModel.FindMinerByID(floor, id);
             this.ChangeMinerVelocity(floor, id, velocity, false);
-            // Managed miners are started one second apart. Cancelling the first miner's token
-            // stops the stagger.
-            await UniTask.Delay(1000, false, PlayerLoopTiming.Update, status.cts.Token);
+            // Managed miners are started one second apart. The wait takes no miner's trip token,
+            // so a tap that cancels a trip does not stop the stagger.
+            await UniTask.Delay(1000, false, PlayerLoopTiming.Update);
         }
     }
 

@@ -217,6 +217,26 @@ public class ProductionAndManagersTests
     }
 
     [Fact]
+    public void ATapDuringTheManagersStaggeredStartStillStartsTheFloorsOtherMiners()
+    {
+        Game.Start();
+        AddCoins(100000);
+        Game.Click("CorridorBottom/useCoinBtn");
+        Game.Frames(0.5f);
+        for (int grade = 2; grade <= 5; grade++)
+        {
+            Game.Press(Floor(1).Find("corridorsContent(Clone)/mineUpgradeBtn"));
+        }
+        Game.Frames(0.5f);
+        Game.Hire("SceneView/sceneView/corridors(Clone)/mineManager(Clone)");
+        // Tapped at once, while the manager starts the floor's two miners one second apart.
+        Game.Press(Floor(1).Find("miner(Clone)"));
+        // Miner 2 starts a second after miner 1 and ends its trip first.
+        Game.Frames(7.5f);
+        Assert.Equal("100.37", FloorText(1, "mineCoin"));
+    }
+
+    [Fact]
     public void DiscountSkillIsActiveThenCoolingThenReadyAndLowersTheUpgradeCostWhileActive()
     {
         Game.Start();
