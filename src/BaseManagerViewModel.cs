@@ -112,19 +112,19 @@ public abstract class BaseManagerViewModel : AbstractViewModel
 
             case 7:
                 curOriginalStand = MALE_STAND;
-                curOriginalWave = 3;
+                curOriginalWave = MALE__WAVE;
                 step = PRIMARY_LEVEL;
                 break;
 
             case 8:
                 curOriginalStand = MALE_STAND;
-                curOriginalWave = 3;
+                curOriginalWave = MALE__WAVE;
                 step = MIDDLE_LEVEL;
                 break;
 
             case 9:
                 curOriginalStand = MALE_STAND;
-                curOriginalWave = 3;
+                curOriginalWave = MALE__WAVE;
                 step = SENIOR_LEVEL;
                 break;
             default:
