@@ -74,7 +74,7 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.All)]
+    [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute
     {
     }
