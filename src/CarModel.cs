@@ -56,7 +56,7 @@ public class CarModel
 
     /// <summary>
     /// Sets the cash reward and the progress within the grade's band; an upgrade that reaches the
-    /// band's end pays the band's cash and loads the next band's.
+    /// band's end pays the band's cash and loads the next band's, with the bar back at 0.
     /// </summary>
     public int UpdateSpeedCash(bool isUpgrade, int grade)
     {
@@ -66,7 +66,7 @@ public class CarModel
             if (grade <= BAND_END[i])
             {
                 carData.AddCashNumber = grade == BAND_END[i] ? NEXT_CASH[i] : BAND_CASH[i];
-                carData.CashPercent = (grade - start) * 1f / (BAND_END[i] - start);
+                carData.CashPercent = grade == BAND_END[i] ? 0 : (grade - start) * 1f / (BAND_END[i] - start);
                 return grade == BAND_END[i] && isUpgrade ? BAND_CASH[i] : 0;
             }
             start = BAND_END[i];

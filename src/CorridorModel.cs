@@ -286,13 +286,13 @@ public partial class CorridorModel
         int curGrade = datas[floor - 1].Grade;
         int needCash = datas[floor - 1].AddCashNumber;
         // Reaching the end of a band pays the band's cash, only on an upgrade, and then loads the
-        // next band's amount. The progress line that follows still runs, so at the end of a band
-        // CashPercent ends up as 1.
+        // next band's amount with its bar reset to 0.
         if (curGrade == end)
         {
             datas[floor - 1].AddCashNumber = nextCash;
             datas[floor - 1].CashPercent = 0;
             if(isUpgrade) return needCash;
+            return 0;
         }
         datas[floor - 1].CashPercent = (curGrade - start) * 1.0f / (end - start);
         return 0;

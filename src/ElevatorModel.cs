@@ -130,10 +130,10 @@ public class ElevatorModel
             {
                 return cash;
             }
+            return 0;
         }
 
-        // Bar fraction within the band; grade 25 in band 10..40 gives 15 / 30 = 0.5. This also
-        // runs at a band end and overwrites the reset to 0 with 1.
+        // Bar fraction within the band; grade 25 in band 10..40 gives 15 / 30 = 0.5.
         elevatorData.CashPercent = (grade - start) * 1f / (end - start);
         return 0;
     }
