@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BFF;
 using TMPro;
 using UnityEngine;
@@ -10,14 +11,23 @@ public class ManagerViewModel : BaseManagerViewModel
     private Animator animator;
     private ManagerView view;
     private int type;
+    private List<IDisposable> subscribeLists = new List<IDisposable>();
 
     protected override void Setup()
     {
         view = gameObject.GetComponent<ManagerView>();
         animator = gameObject.GetComponent<Animator>();
-        messenger.Subscribe<IntAndManagerData>("msg.manager.change.ui", ChangeManager);
-        messenger.Subscribe<IntAndInt>("msg.manager.status.change", ChangeManagerStatus);
-        messenger.Subscribe<IntAndInt>("msg.manager.skill.count.down", OnTick);
+        subscribeLists.Add(messenger.Subscribe<IntAndManagerData>("msg.manager.change.ui", ChangeManager));
+        subscribeLists.Add(messenger.Subscribe<IntAndInt>("msg.manager.status.change", ChangeManagerStatus));
+        subscribeLists.Add(messenger.Subscribe<IntAndInt>("msg.manager.skill.count.down", OnTick));
+    }
+
+    private void OnDestroy()
+    {
+        for (int i = 0; i < subscribeLists.Count; i++)
+        {
+            subscribeLists[i].Dispose();
+        }
     }
 
     protected override void OnStart()
