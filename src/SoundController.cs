@@ -1,3 +1,4 @@
+using System;
 using BFF;
 using EventMsg;
 using UnityEngine;
@@ -17,6 +18,8 @@ public class SoundController : MonoBehaviour
 
     private bool soundStatus;
 
+    private IDisposable subscription;
+
     private void Awake()
     {
         clickSound = Resources.Load<AudioClip>("Music/open");
@@ -27,7 +30,7 @@ public class SoundController : MonoBehaviour
         // Called before the subscription so the flag is set even if no change message is ever
         // sent.
         ChangeSoundStatus();
-        GameSceneController.Instance.gameObject.GetContext().Get<Messenger>()
+        subscription = GameSceneController.Instance.gameObject.GetContext().Get<Messenger>()
             .Subscribe("msg.game.sound.status.change", ChangeSoundStatus);
         music = gameObject.AddComponent<AudioSource>();
         music.clip = clickSound;
@@ -42,6 +45,12 @@ public class SoundController : MonoBehaviour
                 child.GetComponent<Button>().onClick.AddListener(Click);
             }
         }
+    }
+
+    private void OnDestroy()
+    {
+        // Null when the object goes before its Start has run.
+        if (subscription != null) subscription.Dispose();
     }
 
     private void ChangeSoundStatus()
