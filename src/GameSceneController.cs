@@ -255,7 +255,13 @@ public class GameSceneController : MonoBehaviour
     IEnumerator doDig()
     {
         yield return new WaitForSeconds(2);
-        ThreadSaveData.loop(saveExitTime, 1000);
+        // PlayerPrefs take calls from the main thread only, so the exit time is written here
+        // rather than on a timer thread.
+        while (true)
+        {
+            saveExitTime(null, null);
+            yield return new WaitForSeconds(1);
+        }
     }
 
     private void saveExitTime(object obj, ElapsedEventArgs a)
