@@ -92,21 +92,20 @@ public abstract class BaseManagerViewModel : AbstractViewModel
                 break;
 
             case 4:
-                // Literal 2 and 3 match FEMALE_STAND and FEMALE_WAVE.
-                curOriginalStand = 2;
-                curOriginalWave = 3;
+                curOriginalStand = FEMALE_STAND;
+                curOriginalWave = FEMALE_WAVE;
                 step = PRIMARY_LEVEL;
                 break;
 
             case 5:
-                curOriginalStand = 2;
-                curOriginalWave = 3;
+                curOriginalStand = FEMALE_STAND;
+                curOriginalWave = FEMALE_WAVE;
                 step = MIDDLE_LEVEL;
                 break;
 
             case 6:
-                curOriginalStand = 2;
-                curOriginalWave = 3;
+                curOriginalStand = FEMALE_STAND;
+                curOriginalWave = FEMALE_WAVE;
                 step = SENIOR_LEVEL;
                 break;
 

@@ -173,7 +173,7 @@ public class CarGameModel
             ChangeHaveManager(true);
             if (DateTime.Now < managerData.accelerateEndTime)
             {
-                if (managerData.skillType == 1)
+                if (managerData.skillType == ManagerData.SKILL_ACCELERATE)
                 {
                     tuple = new IntAndInt(-2, BaseManagerViewModel.MANAGER_ACCELERATE_ACTIVE);
                     Discount(0f);
@@ -201,7 +201,7 @@ public class CarGameModel
 
                 if (DateTime.Now < managerData.coolingEndTime)
                 {
-                    if (managerData.skillType == 1)
+                    if (managerData.skillType == ManagerData.SKILL_ACCELERATE)
                     {
                         tuple = new IntAndInt(-2, BaseManagerViewModel.MANAGER_ACCELERATE_COOLING);
                     }
@@ -214,7 +214,7 @@ public class CarGameModel
                     managerModel.AddTimer(-2, new CountDownTimer(-2, remainSeconds,
                         UpdateCountDown, UpdateManagerData));
                 }
-                else if (managerData.skillType == 1)
+                else if (managerData.skillType == ManagerData.SKILL_ACCELERATE)
                 {
                     tuple = new IntAndInt(-2, BaseManagerViewModel.MANAGER_ACCELERATE_NORMAL);
                 }

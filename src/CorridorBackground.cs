@@ -150,7 +150,7 @@ public class CorridorBackground : AbstractViewModel
 
         Vector3 localP = gameobj.transform.localPosition;
         // Tiles are 2.68 units apart. Slot 4 sits 10.72 units below the first one.
-        localP.y -= (2.68f) * showPosition;
+        localP.y -= CorridorsFactory.CORRIDORS_HEIGHT * showPosition;
         gameobj.transform.localPosition = localP;
 
         gameobj.GetComponent<SpriteRenderer>().sprite = view.backgrounds[position];
@@ -163,8 +163,8 @@ public class CorridorBackground : AbstractViewModel
         int realIndex = GetBackgroundPosition();
         // The camera gets the same slot index, so it can clamp its lowest position.
         messenger.Post("msg.camera.lowest.position", realIndex);
-        // Moves the strip up by realIndex slots, so that slot lines up with the starting position.
-        localP.y = initPosition - (realIndex) * 2.68f;
+        // Moves the strip down by realIndex slots from its starting position.
+        localP.y = initPosition - realIndex * CorridorsFactory.CORRIDORS_HEIGHT;
         transform.localPosition = localP;
     }
 }

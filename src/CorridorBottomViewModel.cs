@@ -142,7 +142,7 @@ public class CorridorBottomViewModel : AbstractViewModel
     private void MoveDown()
     {
         Vector3 v = transform.localPosition;
-        v.y = v.y - 2.68f;
+        v.y = v.y - CorridorsFactory.CORRIDORS_HEIGHT;
         transform.localPosition = v;
         // This reads datas.Count after the add, so it relies on the shared list already holding
         // the new corridor.
@@ -157,7 +157,7 @@ public class CorridorBottomViewModel : AbstractViewModel
         this.datas = datas;
 
         Vector3 v = transform.localPosition;
-        v.y = v.y - 2.68f * datas.Count;
+        v.y = v.y - CorridorsFactory.CORRIDORS_HEIGHT * datas.Count;
         transform.localPosition = v;
         RecoverBarrierStatus(datas.Count, true);
     }

@@ -96,7 +96,7 @@ public partial class CorridorGameModel : ICorridorGameModel
             // on resume.
             if (DateTime.Now < managerData.accelerateEndTime)
             {
-                if (managerData.skillType == 1)
+                if (managerData.skillType == ManagerData.SKILL_ACCELERATE)
                 {
                     msg = new IntAndInt(floor, 4);
                     this.Discount(new IntAndFloat(floor, 0));
@@ -130,7 +130,7 @@ public partial class CorridorGameModel : ICorridorGameModel
                 this.StartWorking(new IntAndFloat(floor, 1));
                 if (DateTime.Now < managerData.coolingEndTime)
                 {
-                    if (managerData.skillType == 1)
+                    if (managerData.skillType == ManagerData.SKILL_ACCELERATE)
                     {
                         msg = new IntAndInt(floor, 6);
                     }
@@ -146,7 +146,7 @@ public partial class CorridorGameModel : ICorridorGameModel
                             this.UpdateManagerData(floor);
                         }));
                 }
-                else if (managerData.skillType == 1)
+                else if (managerData.skillType == ManagerData.SKILL_ACCELERATE)
                 {
                     msg = new IntAndInt(floor, 2);
                 }

@@ -144,7 +144,7 @@ public partial class CorridorModel
     public bool IsAccelerating(int floor)
     {
         ManagerData managerData = MineManagerPool.getInstance().FindCurManager(floor);
-        if (managerData != null && managerData.skillType == 1 && managerData.accelerateEndTime > DateTime.Now)
+        if (managerData != null && managerData.skillType == ManagerData.SKILL_ACCELERATE && managerData.accelerateEndTime > DateTime.Now)
         {
             return true;
         }

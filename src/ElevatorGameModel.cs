@@ -121,7 +121,7 @@ public class ElevatorGameModel
         collectCoins = bigDecimal;
         // Load time scales with the fraction of capacity being moved. Example: 50 coins into
         // capacity 100 at accelerate 1 gives 0.5 * 2 = 1 second; accelerate 2 halves it.
-        float time = (float)(float)(bigDecimal / elevatorModel.ElevatorData.ElevatorCapacity * 2f / elevatorAccelerate);
+        float time = (float)(bigDecimal / elevatorModel.ElevatorData.ElevatorCapacity * ElevatorModel.LOAD_TOTAL_TIME / elevatorAccelerate);
         messenger.Post("msg.elevator.progress.load.time", time);
         return time;
     }
@@ -192,7 +192,7 @@ public class ElevatorGameModel
         if (data == null)
         {
             // 空缺
-            intAndInt = new IntAndInt(-1, 0);
+            intAndInt = new IntAndInt(-1, BaseManagerViewModel.MANAGER_NO);
             ChangeHaveManager(false);
             Accelerate(1);
             // With no manager, speed and discount are reset so a fired manager leaves no skill
@@ -206,9 +206,9 @@ public class ElevatorGameModel
             if (DateTime.Now < data.accelerateEndTime)
             {
                 // 技能中
-                if (data.skillType == 1)
+                if (data.skillType == ManagerData.SKILL_ACCELERATE)
                 {
-                    intAndInt = new IntAndInt(-1, 4);
+                    intAndInt = new IntAndInt(-1, BaseManagerViewModel.MANAGER_ACCELERATE_ACTIVE);
                     Discount(0);
                     Accelerate(data.multiplySpeed);
                     // This event also fires whenever the state is rebuilt while the skill is still
@@ -217,7 +217,7 @@ public class ElevatorGameModel
                 }
                 else
                 {
-                    intAndInt = new IntAndInt(-1, 3);
+                    intAndInt = new IntAndInt(-1, BaseManagerViewModel.MANAGER_DISCOUNT_ACTIVE);
                     Discount(data.reduceCostPercent);
                     Accelerate(1);
                     UmengManager.SendEvent("MainPage_ElevatorSMSkill_Clicked", KEY, "discount");
@@ -235,13 +235,13 @@ public class ElevatorGameModel
                 if (DateTime.Now < data.coolingEndTime)
                 {
                     // 冷却中
-                    if (data.skillType == 1)
+                    if (data.skillType == ManagerData.SKILL_ACCELERATE)
                     {
-                        intAndInt = new IntAndInt(-1, 6);
+                        intAndInt = new IntAndInt(-1, BaseManagerViewModel.MANAGER_ACCELERATE_COOLING);
                     }
                     else
                     {
-                        intAndInt = new IntAndInt(-1, 5);
+                        intAndInt = new IntAndInt(-1, BaseManagerViewModel.MANAGER_DISCOUNT_COOLING);
                     }
                     int remainTime = (int)Math.Ceiling((data.coolingEndTime - DateTime.Now).TotalSeconds);
                     managerModel.AddTimer(-1, new CountDownTimer(-1, remainTime, UpdateCountDown, UpdateManagerData));
@@ -249,13 +249,13 @@ public class ElevatorGameModel
                 else
                 {
                     // 待命
-                    if (data.skillType == 1)
+                    if (data.skillType == ManagerData.SKILL_ACCELERATE)
                     {
-                        intAndInt = new IntAndInt(-1, 2);
+                        intAndInt = new IntAndInt(-1, BaseManagerViewModel.MANAGER_ACCELERATE_NORMAL);
                     }
                     else
                     {
-                        intAndInt = new IntAndInt(-1, 1);
+                        intAndInt = new IntAndInt(-1, BaseManagerViewModel.MANAGER_DISCOUNT_NORMAL);
                     }
                 }
             }

@@ -178,7 +178,7 @@ public class ElevatorModel
     {
         // Capacity divided by the round trip time in seconds, e.g. floor 1 gives capacity / ((2 +
         // 3) * 2) = capacity / 10.
-        return capacity / ((2f + floor * 3f) * 2f);
+        return capacity / ((LOAD_TOTAL_TIME + floor * MOVE_ONE_FLOOR_TIME) * 2f);
     }
 
     /// <summary>

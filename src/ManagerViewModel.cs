@@ -92,43 +92,43 @@ public class ManagerViewModel : BaseManagerViewModel
         // pose. 5 and 6 show the cooldown countdown.
         switch (msg.Data2)
         {
-            case 0:
-                SetStatus(1);
+            case MANAGER_NO:
+                SetStatus(STATUS_EMPLY);
                 view.skillBtn.gameObject.SetActive(false);
                 view.countDownContent.SetActive(false);
                 break;
-            case 1:
+            case MANAGER_DISCOUNT_NORMAL:
                 SetStatus(curOriginalStand);
                 view.skillBtn.gameObject.SetActive(true);
                 view.countDownContent.SetActive(false);
                 view.skillBtn.image.sprite = view.sprites[3];
                 break;
-            case 2:
+            case MANAGER_ACCELERATE_NORMAL:
                 SetStatus(curOriginalStand);
                 view.skillBtn.gameObject.SetActive(true);
                 view.countDownContent.SetActive(false);
                 view.skillBtn.image.sprite = view.sprites[0];
                 break;
-            case 3:
+            case MANAGER_DISCOUNT_ACTIVE:
                 // The accelerated pose is the manager's own stand state, offset by step.
                 SetStatus(curOriginalStand + step);
                 view.skillBtn.gameObject.SetActive(false);
                 view.countDownContent.SetActive(true);
                 view.skillImage.sprite = view.sprites[4];
                 break;
-            case 4:
+            case MANAGER_ACCELERATE_ACTIVE:
                 SetStatus(curOriginalStand + step);
                 view.skillBtn.gameObject.SetActive(false);
                 view.countDownContent.SetActive(true);
                 view.skillImage.sprite = view.sprites[1];
                 break;
-            case 5:
+            case MANAGER_DISCOUNT_COOLING:
                 SetStatus(curOriginalStand);
                 view.skillBtn.gameObject.SetActive(false);
                 view.countDownContent.SetActive(true);
                 view.skillImage.sprite = view.sprites[5];
                 break;
-            case 6:
+            case MANAGER_ACCELERATE_COOLING:
                 SetStatus(curOriginalStand);
                 view.skillBtn.gameObject.SetActive(false);
                 view.countDownContent.SetActive(true);
@@ -142,7 +142,7 @@ public class ManagerViewModel : BaseManagerViewModel
         // With no manager assigned, the pose falls back to stand state 1.
         if (data == null)
         {
-            curOriginalStand = 1;
+            curOriginalStand = STATUS_EMPLY;
             return;
         }
 

@@ -86,7 +86,7 @@ public class MineOverviewListView : ClassicSRIA<MineOverviewViewHolder>
 		vh.effect.SetText ("效果：" + managerData.skillDurtion / 60 + "分钟");
 		vh.skill.SetText (managerData.description);
 		// skillType 1 uses the second icon; any other type uses the first.
-		int index = managerData.skillType == 1 ? 1 : 0;
+		int index = managerData.skillType == ManagerData.SKILL_ACCELERATE ? 1 : 0;
 		vh.skillImage.sprite = skillsprites [index];
 	}
 

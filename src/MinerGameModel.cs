@@ -49,9 +49,9 @@ public class MinerGameModel
             int grade = this.corridorModel.Alldatas()[i].Grade;
             int floor = this.corridorModel.Alldatas()[i].Floor;
             int id = 0;
-            while (grade >= 0 && id < 5)
+            while (grade >= 0 && id < MinerModel.MINER_MAX_NUMBER)
             {
-                grade -= 5;
+                grade -= MinerModel.ADD_MINER_GRADE;
                 id++;
                 this.minerModel.AddMiner(floor, id);
                 this.messenger.Post("msg.corridors.add.miner", new IntAndInt(floor, id));
@@ -64,7 +64,7 @@ public class MinerGameModel
         int grade = corridorModel.Alldatas()[floor-1].Grade;
         // A new miner joins at grades 5, 10, 15 and 20. A managed floor's new miner copies miner
         // 1's speed so it stays in step.
-        if (grade % 5 == 0 && grade < 25)
+        if (grade % MinerModel.ADD_MINER_GRADE == 0 && grade < 25)
         {
             int id = minerModel.MaxId(grade);
             this.AddMiner(floor, id);

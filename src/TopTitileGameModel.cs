@@ -63,7 +63,7 @@ public class TopTitileGameModel
         BigDecimal minIndleIncome = carIndleIncome < elevatorIndleIncome ? carIndleIncome : elevatorIndleIncome;
         minIndleIncome = minIndleIncome < corridorIndleIncome ? minIndleIncome : corridorIndleIncome;
         //离线收益为最低值的1/10
-        model.IdleCoins = minIndleIncome / 10;
+        model.IdleCoins = minIndleIncome / TopTitleModel.IDLE_RADIO;
         UpdateIdleIncome();
     }
 
@@ -108,7 +108,7 @@ public class TopTitileGameModel
     {
         // Multiplies back by 10 to undo the tenth and converts minutes to seconds. Example:
         // IdleCoins 3 for 2 minutes gives 3 * 10 * 2 * 60 = 3600.
-        BigDecimal coins = model.IdleCoins * 10 * time * 60;
+        BigDecimal coins = model.IdleCoins * TopTitleModel.IDLE_RADIO * time * 60;
         model.AddSumCoins(coins);
         UpdateSumCoins();
         messenger.Post("msg.step.eleven");
