@@ -227,7 +227,7 @@ public class BaseManagersPool
     public BigDecimal EmployManagerCost(){
         if(curId <= 0)
             return 0;
-        return (BigDecimal)(100 * BigDecimal.Pow(4, curId - 1).GetWholePart());
+        return 100 * BigDecimal.Pow(4, curId - 1).GetWholePart();
     }
 
     //取消技能

@@ -184,7 +184,7 @@ public class CarViewModels : MonoBehaviour
             PlayerPrefsUtil.GetFloat("msg.game.promote.countdown"))
         {
             remainingTime = PlayerPrefsUtil.GetFloat("msg.game.promote.countdown") -
-                            (float)TimeUtils.ConvertLongToDateTime(PlayerPrefsUtil.GetInt("msg.game.exit.time"));
+                            TimeUtils.ConvertLongToDateTime(PlayerPrefsUtil.GetInt("msg.game.exit.time"));
             PlayerPrefsUtil.SetBool("msg.game.promote.doubleincome.state", true);
             StartCountdown((int)remainingTime);
         }

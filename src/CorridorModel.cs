@@ -185,7 +185,7 @@ public partial class CorridorModel
     /// </summary>
     private BigDecimal CalculateUpgradeCost(int floor, int grade)
     {
-        BigDecimal times = (BigDecimal)MINE_TIME;
+        BigDecimal times = MINE_TIME;
         if (floor == 2)
         {
             times = (BigDecimal) (CorridorModel.MINE_TIME * 800);
@@ -207,7 +207,7 @@ public partial class CorridorModel
     /// </summary>
     private BigDecimal CalculateYieldSpeed(int floor, int grade)
     {
-        BigDecimal times = (BigDecimal) 3.2;
+        BigDecimal times = 3.2;
         float commonBase = 0.09f;
         BigDecimal yieldSpeedRadix = MINE_EARNINGS_RADIX; 
 

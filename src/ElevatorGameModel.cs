@@ -15,7 +15,7 @@ public class ElevatorGameModel
 
     private const string KEY = "skill";
     private ElevatorLocationAndTime elevatorLocationAndTime;
-    private new Messenger messenger;
+    private Messenger messenger;
     private ElevatorModel elevatorModel;
     private BigDecimal collectCoins;
     private ManagerModel managerModel;

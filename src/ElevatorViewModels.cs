@@ -105,15 +105,15 @@ public class ElevatorViewModels : MonoBehaviour
         var sonSpriteRender = elevatorView.Elevator.transform.GetChild(0).gameObject;
         // Load thresholds: 0 or less is empty, up to 0.5 is half, below 1 is nearly full, 1 and
         // above is full; sprites needs at least four entries.
-        if (obj <= (BigDecimal)0)
+        if (obj <= 0)
         {
             sonSpriteRender.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[0];
         }
-        else if(obj <= (BigDecimal)0.5)
+        else if(obj <= 0.5)
         {
             sonSpriteRender.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[1];
         }
-        else if (obj < (BigDecimal)1)
+        else if (obj < 1)
         {
             sonSpriteRender.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[2];
         }

@@ -41,7 +41,7 @@ public class GameModel
     /// </summary>
     private bool isElevatorComplete = true;
 
-    private new BFF.Messenger messenger;
+    private BFF.Messenger messenger;
 
     private readonly float moveDistance = 2.68f;
 
@@ -348,15 +348,14 @@ public class GameModel
     public void CollectCoins()
     {
         //地面需求
-        BigDecimal grount_warehourse = 0;
-        grount_warehourse = RequestCoinsCollectGround(carGameModel.GetCarCapacity());
+        BigDecimal groundCoins = RequestCoinsCollectGround(carGameModel.GetCarCapacity());
         // With an empty ground the cart stays flagged as waiting, and the next ground deposit
         // retries through SendCollectCoinsCar.
-        if (grount_warehourse != 0)
+        if (groundCoins != 0)
         {
             isWaitAccept = false;
             isCarComplete = false;
-            ShowProgress(grount_warehourse);
+            ShowProgress(groundCoins);
         }
     }
 

@@ -8,7 +8,7 @@ public class GroundGameModel
 {
     private GroundModel groundModel;
 
-    private new Messenger messenger;
+    private Messenger messenger;
 
     public delegate void SendCollectCoinsCar();
 

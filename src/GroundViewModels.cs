@@ -35,7 +35,7 @@ public class GroundViewModels : MonoBehaviour
     private void ControllerLight(BigDecimal groundCoins)
     {
         // Red only at exactly zero; any other value, negatives included, shows green.
-        if (groundCoins == (BigDecimal)0)
+        if (groundCoins == 0)
         {
             groundView.red.SetActive(true);
             groundView.green.SetActive(false);

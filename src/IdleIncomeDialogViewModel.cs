@@ -23,11 +23,9 @@ public class IdleIncomeDialogViewModel : AbstractViewModel
 
     protected override void Setup()
     {
-        IDisposable ip1 = messenger.Subscribe<string>("msg.ad.success", ADSuccessCallback);
-        subscribeLists.Add(ip1);
+        subscribeLists.Add(messenger.Subscribe<string>("msg.ad.success", ADSuccessCallback));
 
-        IDisposable ip2 = messenger.Subscribe<string>("msg.ad.failure", ADFailiureCallback);
-        subscribeLists.Add(ip2);
+        subscribeLists.Add(messenger.Subscribe<string>("msg.ad.failure", ADFailiureCallback));
 
         view = gameObject.GetComponent<IdleIncomeDialogView>();
         view.showVedio.onClick.AddListener(ShowVedio);
@@ -92,9 +90,8 @@ public class IdleIncomeDialogViewModel : AbstractViewModel
 
     private int CalculateIdleTime()
     {
-        int idle = PlayerPrefsUtil.GetInt("msg.game.exit.time");
-        int time=  (int)TimeUtils.ConvertLongToDateTime(idle);
-        return time;
+        int exitTime = PlayerPrefsUtil.GetInt("msg.game.exit.time");
+        return (int)TimeUtils.ConvertLongToDateTime(exitTime);
     }
 
     private void addCoins()

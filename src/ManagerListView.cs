@@ -43,8 +43,7 @@ public class ManagerListView : ClassicSRIA<ManagerViewHolder>
     protected override void Start()
     {
         messenger = gameObject.GetContext().Get<Messenger>();
-        IDisposable ip3 = messenger.Subscribe<int>("msg.game.init.manager.dialog", InitListView);
-        subscribeLists.Add(ip3);
+        subscribeLists.Add(messenger.Subscribe<int>("msg.game.init.manager.dialog", InitListView));
         base.Start();
 
         sprites = gameObject.GetComponentInParent<ManagerDialogView>().sprites;
@@ -65,10 +64,8 @@ public class ManagerListView : ClassicSRIA<ManagerViewHolder>
     {
         this.dialogType = dialogType;
 
-        IDisposable ip1 = messenger.Subscribe<int>("msg.game.fire.manager", AddItem);
-        IDisposable ip2 = messenger.Subscribe<int>("msg.game.add.manager", AddItem);
-        subscribeLists.Add(ip1);
-        subscribeLists.Add(ip2);
+        subscribeLists.Add(messenger.Subscribe<int>("msg.game.fire.manager", AddItem));
+        subscribeLists.Add(messenger.Subscribe<int>("msg.game.add.manager", AddItem));
 
         // -1 selects elevator managers, -2 car managers, and anything else mine managers.
         if (dialogType == -1)

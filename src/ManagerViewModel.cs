@@ -147,8 +147,7 @@ public class ManagerViewModel : BaseManagerViewModel
         }
 
         //data为经理的状态（状态机）
-        int imageId = data.imageId;
-        getManagerStatus(imageId);
+        getManagerStatus(data.imageId);
     }
 
     private void SetStatus(int status)

@@ -116,7 +116,6 @@ public class MinerGameModel
         int maxId = this.minerModel.MaxId(grade);
         for (int id = 1; id <= maxId; id++)
         {
-            MinerStatusData status = this.minerModel.FindMinerByID(floor, id);
             this.ChangeMinerVelocity(floor, id, velocity, false);
             // Managed miners are started one second apart. The wait takes no miner's trip token,
             // so a tap that cancels a trip does not stop the stagger.
@@ -129,7 +128,6 @@ public class MinerGameModel
         int maxId = this.minerModel.MaxId(grade);
         for (int id = 1; id <= maxId; id++)
         {
-            this.minerModel.FindMinerByID(floor, id);
             this.ChangeMinerVelocity(floor, id, velocity, false);
         }
     }

@@ -64,8 +64,7 @@ public class NativeCallers : Singleton<NativeCallers>
     /// </summary>
     public JObject GetSafeAreaInfo()
     {
-        string response = null;
-        response = this.GetNativeAPI().CallStatic<string>("getSafeAreaInsets");
+        string response = this.GetNativeAPI().CallStatic<string>("getSafeAreaInsets");
         if (!string.IsNullOrEmpty(response))
         {
             return JObject.Parse(response);
@@ -111,7 +110,7 @@ public class NativeCallers : Singleton<NativeCallers>
         var superCash = topTitleData.SuperCash.ToString();
 
         // Idle coins times 10 is sent as cash, e.g. 250 idle coins gives 2500.
-        var cashValue = (topTitleData.IdleCoins * (BigDecimal)10).RealValue();
+        var cashValue = (topTitleData.IdleCoins * 10).RealValue();
 
         this.GetWheelAPI().CallStatic("openLotteryWheel", superCash, cashValue);
     }

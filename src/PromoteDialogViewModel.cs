@@ -36,12 +36,9 @@ public class PromoteDialogViewModel : AbstractViewModel
 
 	protected override void Setup()
 	{
-        var disposable = messenger.Subscribe<string>("msg.ad.success", ADSuccessCallback);
-        var disposable1 = messenger.Subscribe<string>("msg.ad.failure", ADFailiureCallback);
-        var disposable2 = messenger.Subscribe<float>("msg.progress.send.speed", ShowProgress);
-        subscribeLists.Add(disposable);
-        subscribeLists.Add(disposable1);
-        subscribeLists.Add(disposable2);
+        subscribeLists.Add(messenger.Subscribe<string>("msg.ad.success", ADSuccessCallback));
+        subscribeLists.Add(messenger.Subscribe<string>("msg.ad.failure", ADFailiureCallback));
+        subscribeLists.Add(messenger.Subscribe<float>("msg.progress.send.speed", ShowProgress));
         view = gameObject.GetComponent<PromoteDialogView>();
         view.showVedio.onClick.AddListener(ShowVedio);
 	}

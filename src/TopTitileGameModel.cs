@@ -9,7 +9,7 @@ public class TopTitileGameModel
     /** 左上角货币中心 */
     private TopTitleModel model;
 
-    private new Messenger messenger;
+    private Messenger messenger;
 
     private static TopTitileGameModel _instance;
 
