@@ -199,10 +199,10 @@ public class BaseManagersPool
         // out.
         this.CancelSkill(floor);
 
-        ManagerData critemManager = FindCurManager(floor);
-        if(critemManager != null){
-            critemManager.isUsing = false;
-            noWorkList.Add(critemManager);
+        ManagerData curManager = FindCurManager(floor);
+        if(curManager != null){
+            curManager.isUsing = false;
+            noWorkList.Add(curManager);
         }
 
         chooseItem.isUsing = true;
@@ -212,12 +212,12 @@ public class BaseManagersPool
     public void CancelEmploy(int floor){
         CancelSkill(floor);
         
-        ManagerData critemManager = FindCurManager(floor);
-        if(critemManager == null){
+        ManagerData curManager = FindCurManager(floor);
+        if(curManager == null){
             return;
         }
-        critemManager.isUsing = false;
-        noWorkList.Add(critemManager);
+        curManager.isUsing = false;
+        noWorkList.Add(curManager);
     }
 
 

@@ -180,11 +180,11 @@ public class CarViewModels : MonoBehaviour
     private void InitPromoteTime()
     {
         if (PlayerPrefsUtil.GetInt("msg.game.exit.time") != 0 &&
-            TimeUtils.ConvertLongToDateTime(PlayerPrefsUtil.GetInt("msg.game.exit.time")) <
+            TimeUtils.SecondsSince(PlayerPrefsUtil.GetInt("msg.game.exit.time")) <
             PlayerPrefsUtil.GetFloat("msg.game.promote.countdown"))
         {
             remainingTime = PlayerPrefsUtil.GetFloat("msg.game.promote.countdown") -
-                            TimeUtils.ConvertLongToDateTime(PlayerPrefsUtil.GetInt("msg.game.exit.time"));
+                            TimeUtils.SecondsSince(PlayerPrefsUtil.GetInt("msg.game.exit.time"));
             PlayerPrefsUtil.SetBool("msg.game.promote.doubleincome.state", true);
             StartCountdown((int)remainingTime);
         }

@@ -14,7 +14,7 @@ public class DoubleIdleIncomeViewModel : AbstractViewModel
 
     BigDecimal idleCoins;
 
-    IDisposable ip1;
+    IDisposable subscription;
 
     protected override void OnStart()
     {
@@ -25,7 +25,7 @@ public class DoubleIdleIncomeViewModel : AbstractViewModel
     {
         view = gameObject.GetComponent<DoubleIdleIncomeDialogView>();
 
-        ip1 = messenger.Subscribe<BigDecimal>("double.idleincome", AcceptIdleIncome);
+        subscription = messenger.Subscribe<BigDecimal>("double.idleincome", AcceptIdleIncome);
 
         view.receive.onClick.AddListener(ReceiveIdleIncome);
     }
@@ -56,6 +56,6 @@ public class DoubleIdleIncomeViewModel : AbstractViewModel
     void OnDestroy()
     {
         AddCoins();
-        ip1.Dispose();
+        subscription.Dispose();
     }
 }

@@ -67,17 +67,17 @@ public class ElevatorGameModel
     }
 
     /// <summary>
-    /// obj is the result of the coin payment; when it is false nothing changes and the current
-    /// yield speed is still returned.
+    /// isUpgrade is the result of the coin payment; when it is false nothing changes and the
+    /// current yield speed is still returned.
     /// </summary>
-    public BigDecimal UpGrade(bool obj, int corridorCount)
+    public BigDecimal UpGrade(bool isUpgrade, int corridorCount)
     {
-        if (obj)
+        if (isUpgrade)
         {
             elevatorModel.upGrade(corridorCount);
             // Cash reward for the new grade goes through the singleton, so TopTitileGameModel must
             // be built before any upgrade.
-            TopTitileGameModel.Instance.AddCash(elevatorModel.UpdateSpeedCash(obj, elevatorModel.ElevatorData.Grade));
+            TopTitileGameModel.Instance.AddCash(elevatorModel.UpdateSpeedCash(isUpgrade, elevatorModel.ElevatorData.Grade));
             messenger.Post("msg.elevator.view.update", elevatorModel);
             // Reposts the price of the next grade with the current discount applied.
             messenger.Post("msg.elevator.upgradle.need.coins", elevatorModel.ElevatorData.UpGradeNeedCoins * discount);
@@ -98,10 +98,10 @@ public class ElevatorGameModel
         }
     }
 
-    internal void UpdateMoveView(float end, float v)
+    internal void UpdateMoveView(float end, float moveTime)
     {
         elevatorLocationAndTime.ElecatorLocation = end;
-        elevatorLocationAndTime.ElecatorMoveTime = v;
+        elevatorLocationAndTime.ElecatorMoveTime = moveTime;
         messenger.Post("msg.elevator.move.locationAndTime", elevatorLocationAndTime);
     }
 
@@ -127,10 +127,10 @@ public class ElevatorGameModel
     }
 
     /// <summary>
-    /// Despite the name, true means there is still free space, which is what lets the elevator go
-    /// on to the next shaft.
+    /// True while there is still free space, which is what lets the elevator go on to the next
+    /// shaft.
     /// </summary>
-    internal bool IsLoadFull()
+    internal bool HasFreeSpace()
     {
         return elevatorModel.ElevatorData.ElevatorCapacity > elevatorModel.ElevatorData.ElevatorLoadCapacity;
     }
@@ -144,9 +144,9 @@ public class ElevatorGameModel
     {
         // The amount is read before the load is cleared, so the caller gets what was unloaded
         // rather than zero.
-        BigDecimal about = elevatorModel.ElevatorData.ElevatorLoadCapacity;
+        BigDecimal coins = elevatorModel.ElevatorData.ElevatorLoadCapacity;
         elevatorModel.reduceElevatorCoin();
-        return about;
+        return coins;
     }
 
     internal BigDecimal CollectCoinEnd()

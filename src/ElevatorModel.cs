@@ -51,14 +51,14 @@ public class ElevatorModel
         elevatorData.ElevatorLoadCapacity = BigDecimal.Zero;
     }
 
-    public void upGrade(int count)
+    public void upGrade(int corridorCount)
     {
         // Grade goes up first because capacity and the next cost are both derived from the new
         // grade.
         elevatorData.Grade++;
         elevatorData.ElevatorCapacity = getLiftCapacity(elevatorData.Grade);
         elevatorData.UpGradeNeedCoins = UpgradeLift(elevatorData.Grade + 1);
-        elevatorData.YieldSpeed = GetLiftEarningsSpeed(elevatorData.ElevatorCapacity, count);
+        elevatorData.YieldSpeed = GetLiftEarningsSpeed(elevatorData.ElevatorCapacity, corridorCount);
     }
 
     public static BigDecimal UpgradeLift(int grade)
@@ -174,11 +174,11 @@ public class ElevatorModel
         return Math.Pow(g, grade) * j;
     }
 
-    public BigDecimal GetLiftEarningsSpeed(BigDecimal capacity, int floor)
+    public BigDecimal GetLiftEarningsSpeed(BigDecimal capacity, int floorCount)
     {
         // Capacity divided by the round trip time in seconds, e.g. floor 1 gives capacity / ((2 +
         // 3) * 2) = capacity / 10.
-        return capacity / ((LOAD_TOTAL_TIME + floor * MOVE_ONE_FLOOR_TIME) * 2f);
+        return capacity / ((LOAD_TOTAL_TIME + floorCount * MOVE_ONE_FLOOR_TIME) * 2f);
     }
 
     /// <summary>

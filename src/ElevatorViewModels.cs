@@ -102,24 +102,24 @@ public class ElevatorViewModels : MonoBehaviour
     private void UpdateElevatorLoadView(BigDecimal obj)
     {
         // The first child holds the sprite that shows how full the elevator is.
-        var sonSpriteRender = elevatorView.Elevator.transform.GetChild(0).gameObject;
+        var loadIndicator = elevatorView.Elevator.transform.GetChild(0).gameObject;
         // Load thresholds: 0 or less is empty, up to 0.5 is half, below 1 is nearly full, 1 and
         // above is full; sprites needs at least four entries.
         if (obj <= 0)
         {
-            sonSpriteRender.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[0];
+            loadIndicator.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[0];
         }
         else if(obj <= 0.5)
         {
-            sonSpriteRender.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[1];
+            loadIndicator.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[1];
         }
         else if (obj < 1)
         {
-            sonSpriteRender.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[2];
+            loadIndicator.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[2];
         }
         else
         {
-            sonSpriteRender.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[3];
+            loadIndicator.GetComponent<SpriteRenderer>().sprite = elevatorView.sprites[3];
         }
     }
 }

@@ -51,7 +51,7 @@ public class GameModel
 
     private float elevatorAccelerate = 1;
 
-    private bool elevatorState;
+    private bool isElevatorGoingUp;
 
     private bool isElevatorHaveManager;
 
@@ -245,14 +245,14 @@ public class GameModel
         {
             end -= moveDistance;
         }
-        elevatorState = false;
+        isElevatorGoingUp = false;
         isElevatorComplete = false;
         moveCount++;
         elevatorGameModel.UpdateMoveView(end, 3 / accelerate);
         // Three seconds per shaft, divided by the speed-up factor.
         await UniTask.Delay(TimeSpan.FromSeconds(3 / accelerate));
         // Loads at most the free space left in the elevator from this shaft.
-        showProgress(corridorGameModel.Inquire(moveCount, elevatorGameModel.ElevatorRemainingSpace()), accelerate);
+        ShowElevatorProgress(corridorGameModel.Inquire(moveCount, elevatorGameModel.ElevatorRemainingSpace()), accelerate);
     }
 
     /// <summary>
@@ -263,32 +263,32 @@ public class GameModel
     {
         end = 1f;
         MoveUp(accelerate);
-        // The elevator is marked as going up before the async return, so isMoveDirection unloads
-        // at the ground.
+        // The elevator is marked as going up before the async return, so ContinueElevatorTrip
+        // unloads at the ground.
         moveCount = 0;
-        elevatorState = true;
+        isElevatorGoingUp = true;
     }
 
     private async UniTask MoveUp(float accelerate)
     {
         elevatorGameModel.UpdateMoveView(end, 3f * moveCount / elevatorAccelerate);
         await UniTask.Delay(TimeSpan.FromSeconds(3f * moveCount / elevatorAccelerate));
-        showProgress(elevatorGameModel.NeedUninstallElevatorCoins(), accelerate);
+        ShowElevatorProgress(elevatorGameModel.NeedUninstallElevatorCoins(), accelerate);
     }
 
-    private async UniTask showProgress(BigDecimal bigDecimal, float accelerate)
+    private async UniTask ShowElevatorProgress(BigDecimal coins, float accelerate)
     {
-        await UniTask.Delay(TimeSpan.FromSeconds(elevatorGameModel.UpdateShowProgressView(bigDecimal, accelerate)));
-        isMoveDirection();
+        await UniTask.Delay(TimeSpan.FromSeconds(elevatorGameModel.UpdateShowProgressView(coins, accelerate)));
+        ContinueElevatorTrip();
     }
 
     /// <summary>
     /// After each load or unload: keeps going down while shafts remain and there is room, otherwise
     /// heads back up.
     /// </summary>
-    private void isMoveDirection()
+    private void ContinueElevatorTrip()
     {
-        if (elevatorState)
+        if (isElevatorGoingUp)
         {
             groundGameModel.AddCoins(elevatorGameModel.UninstallCoin());
             isElevatorComplete = true;
@@ -300,7 +300,7 @@ public class GameModel
             corridorGameModel.DumpCoins(moveCount, elevatorGameModel.CollectCoinEnd());
         }
         messenger.Post("msg.elevator.load.update", elevatorGameModel.ElevatorLoadState());
-        if (moveCount < corridorCount && elevatorGameModel.IsLoadFull())
+        if (moveCount < corridorCount && elevatorGameModel.HasFreeSpace())
         {
             InitMoveDown(elevatorAccelerate);
         }
@@ -355,13 +355,13 @@ public class GameModel
         {
             isWaitAccept = false;
             isCarComplete = false;
-            ShowProgress(groundCoins);
+            ShowCarProgress(groundCoins);
         }
     }
 
-    private async UniTask ShowProgress(BigDecimal bigDecimal)
+    private async UniTask ShowCarProgress(BigDecimal coins)
     {
-        float carTime = carGameModel.UpdateShowProgressView(bigDecimal);
+        float carTime = carGameModel.UpdateShowProgressView(coins);
         // Zero or negative loading time skips the delay.
         if (carTime / carAccelerate > 0)
         {
@@ -369,8 +369,8 @@ public class GameModel
             await UniTask.Delay(TimeSpan.FromSeconds(carTime / carAccelerate));
         }
         // Coins move from the ground to the cart only after loading finishes.
-        carGameModel.CarLoadCoins(bigDecimal);
-        groundGameModel.ReduceCoins(bigDecimal);
+        carGameModel.CarLoadCoins(coins);
+        groundGameModel.ReduceCoins(coins);
         messenger.Post("msg.car.move.second", CAR_MOVE_SECOND_TIME  / carAccelerate);
         MoveSecond();
     }
@@ -449,9 +449,9 @@ public class GameModel
         }
     }
 
-    private void Upgrade(int obj)
+    private void Upgrade(int type)
     {
-        switch (obj)
+        switch (type)
         {
             case TYPE_CAR:
                 // The payment result is passed in; a failed payment leaves the cart unchanged but
@@ -466,9 +466,9 @@ public class GameModel
                 break;
             default:
                 // Coins are spent first; the miner is upgraded only if the payment succeeds.
-                if (topTitileGameModel.Upgrade(corridorGameModel.UpgradeNeedCoins(obj)))
+                if (topTitileGameModel.Upgrade(corridorGameModel.UpgradeNeedCoins(type)))
                 {
-                    corridorGameModel.UpgradeMiner(obj);
+                    corridorGameModel.UpgradeMiner(type);
                     messenger.Post("msg.coincenter.respone.corridor.result");
                 }
                 break;
@@ -476,14 +476,13 @@ public class GameModel
 
     }
 
-    private void AddMine(bool obj)
+    private void AddMine(bool useCoins)
     {
-        // obj true pays in coins, false pays in cash.
-        if (obj)
+        if (useCoins)
         {
             if (topTitileGameModel.AddCorridorUpdate(corridorGameModel.AddCorridorNeedCoins()))
             {
-                corridorGameModel.CreateCorridor(obj);
+                corridorGameModel.CreateCorridor(useCoins);
                 // The shaft count must rise before AddCorridor so the elevator yield includes the
                 // new shaft.
                 corridorCount++;
@@ -496,7 +495,7 @@ public class GameModel
         {
             if(topTitileGameModel.AddCorridorCashUpdate( corridorGameModel.AddCorridorNeedCash()))
             {
-                corridorGameModel.CreateCorridor(obj);
+                corridorGameModel.CreateCorridor(useCoins);
                 corridorCount++;
                 BigDecimal corridorPrice = elevatorGameModel.AddCorridor(corridorCount);
                 topTitileGameModel.CaculateElevatorIndleIncome(isElevatorHaveManager ? corridorPrice : 0);

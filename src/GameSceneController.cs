@@ -65,7 +65,7 @@ public class GameSceneController : MonoBehaviour
         // Manager data is saved every 5000 ms on a timer thread, as well as on destroy.
         ThreadSaveData.loop(save, 5000);
         // The exit-time timer starts 2 seconds after Start and then writes every 1000 ms.
-        StartCoroutine(doDig());
+        StartCoroutine(SaveExitTimeLoop());
         game = new GameModel(context.Get<Messenger>());
 
       
@@ -252,7 +252,7 @@ public class GameSceneController : MonoBehaviour
         }
     }
 
-    IEnumerator doDig()
+    IEnumerator SaveExitTimeLoop()
     {
         yield return new WaitForSeconds(2);
         // PlayerPrefs take calls from the main thread only, so the exit time is written here

@@ -62,9 +62,9 @@ public class IdleIncomeDialogViewModel : AbstractViewModel
     public void GetIdleCoins(BigDecimal obj)
     {
         int idleTime = CalculateIdleTime();
-        var buff = TimeUtils.getTime(idleTime);
+        var idleTimeText = TimeUtils.getTime(idleTime);
         // Strings longer than 7 characters have their last 3 characters dropped.
-        view.time.text = buff.Length > 7 ? buff.Substring(0, buff.Length - 3)  : buff;
+        view.time.text = idleTimeText.Length > 7 ? idleTimeText.Substring(0, idleTimeText.Length - 3)  : idleTimeText;
         view.time.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
         // Income is the per-second rate times the idle seconds.
         idleCoins = obj * idleTime;
@@ -91,7 +91,7 @@ public class IdleIncomeDialogViewModel : AbstractViewModel
     private int CalculateIdleTime()
     {
         int exitTime = PlayerPrefsUtil.GetInt("msg.game.exit.time");
-        return (int)TimeUtils.ConvertLongToDateTime(exitTime);
+        return (int)TimeUtils.SecondsSince(exitTime);
     }
 
     private void addCoins()

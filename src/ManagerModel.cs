@@ -35,10 +35,10 @@ public class ManagerModel
     /// </summary>
     public void AddTimer(int type, CountDownTimer timer)
     {
-        CountDownTimer exitTimer;
-        if (timers.TryGetValue(type,out exitTimer))
+        CountDownTimer existingTimer;
+        if (timers.TryGetValue(type,out existingTimer))
         {
-            exitTimer.Cancel();
+            existingTimer.Cancel();
             timers[type] = timer;
         }
         else

@@ -151,7 +151,7 @@ public class MinerGameModel
         }
 
         DateTime now = DateTime.Now;
-        TimeSpan t1 = now - status.startTime;
+        TimeSpan elapsed = now - status.startTime;
         status.startTime = now;
         if (!isClick)
         {
@@ -166,7 +166,7 @@ public class MinerGameModel
 
         // Rescales the trip that is in progress. For example, with 5653 remaining, 1000 ms elapsed
         // at speed 1 leaves 4653, and at speed 2 that is a 2326 ms delay.
-        status.restTime = (int) (status.restTime - status.curVelocity * t1.TotalMilliseconds);
+        status.restTime = (int) (status.restTime - status.curVelocity * elapsed.TotalMilliseconds);
         status.curVelocity = velocity;
         status.millisecondsDelay = (int) (status.restTime / status.curVelocity);
         if (status.millisecondsDelay > 0)

@@ -66,26 +66,26 @@ public class MinerViewModel : AbstractViewModel
         }
     }
 
-    private void SetAnimatorSpeed(float obj)
+    private void SetAnimatorSpeed(float timeScale)
     {
         if (tweenGo != null)
         {
-            tweenGo.timeScale = obj;
+            tweenGo.timeScale = timeScale;
         }
 
         if (tweenBack != null)
         {
-            tweenBack.timeScale = obj;
+            tweenBack.timeScale = timeScale;
         }
 
         if (tweenDig != null)
         {
-            tweenDig.timeScale = obj;
+            tweenDig.timeScale = timeScale;
         }
 
         if (tweenCohesion != null)
         {
-            tweenCohesion.timeScale = obj;
+            tweenCohesion.timeScale = timeScale;
         }
         
         

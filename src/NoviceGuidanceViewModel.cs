@@ -42,7 +42,7 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     /// Holds the manager kinds already counted in CancelGuideTo, so a repeated cancel for the same
     /// kind cannot raise passCount twice.
     /// </summary>
-    private ArrayList list = new ArrayList();//判定管理员重复添加出现错乱bug
+    private ArrayList cancelledManagerTypes = new ArrayList();//判定管理员重复添加出现错乱bug
 
     private bool FirstHideGuideTo = true;
 
@@ -50,7 +50,7 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     /// Starts at 1 and step19Result adds 1 per corridor upgrade, so it reaches 5 after four
     /// upgrades. That matches the "raise the level to 5" prompt in step17.
     /// </summary>
-    private int count = 1;
+    private int corridorGrade = 1;
     /// <summary>
     /// Counts the distinct manager kinds cancelled; HideGuideTo advances the tutorial only when
     /// this reaches 3.
@@ -135,8 +135,8 @@ public class NoviceGuidanceViewModel : MonoBehaviour
 
     private GameObject arrow;
 
-    private Tweener g;
-    private Tweener target;
+    private Tweener bounceTween;
+    private Tweener returnTween;
 
     private bool upLable = true;
     private bool downLable = true;
@@ -667,28 +667,28 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     /// <summary>
     /// 取消引导
     /// </summary>
-    private void CancelGuideTo(int modelName)
+    private void CancelGuideTo(int managerType)
     {
-        if (!list.Contains(modelName))
+        if (!cancelledManagerTypes.Contains(managerType))
         {
-            switch (modelName)
+            switch (managerType)
             {
                 case ADD_CAR_MANAGER:
                     Destroy(CarManagerGuideTo);
                     passCount++;
-                    list.Add(modelName);
+                    cancelledManagerTypes.Add(managerType);
                     break;
 
                 case ADD_ELEVATOR_MANAGER:
                     Destroy(ElevatorManagerGuideTo);
                     passCount++;
-                    list.Add(modelName);
+                    cancelledManagerTypes.Add(managerType);
                     break;
 
                 case ADD_CORRIDORS_MANAGER:
                     Destroy(CorridorManagerGuideTo);
                     passCount++;
-                    list.Add(modelName);
+                    cancelledManagerTypes.Add(managerType);
                     break;
             }
         }
@@ -697,12 +697,12 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     /// <summary>
     /// 隐藏
     /// </summary>
-    /// <param name="modelName"></param>
-    private void HideGuideTo(int modelName)
+    /// <param name="managerType"></param>
+    private void HideGuideTo(int managerType)
     {
         if (FirstHideGuideTo)
         {
-            switch (modelName)
+            switch (managerType)
             {
                 case ADD_CAR_MANAGER:
 
@@ -845,8 +845,8 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     /// </summary>
     private void step19Result()
     {
-        count++;
-        if (count == 5)
+        corridorGrade++;
+        if (corridorGrade == 5)
         {
             End();
             step20();
@@ -1132,12 +1132,12 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     /// the target for a loop that is already running.
     /// </summary>
     private void SetEndPosition(float firstPosition, float secondPosition, float thirdPositipon,
-                                GameObject game)
+                                GameObject arrowObject)
     {
         lowPosition = firstPosition;
         this.secondPosition = secondPosition;
         hightPositipon = thirdPositipon;
-        arrow = game;
+        arrow = arrowObject;
     }
 
     /// <summary>
@@ -1175,38 +1175,38 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     {
         if (downLable)
         {
-            g = arrow.transform.DOLocalMoveY(this.secondPosition, 0.3f);
+            bounceTween = arrow.transform.DOLocalMoveY(this.secondPosition, 0.3f);
             downLable = false;
         }
         else
         {
-            g = arrow.transform.DOLocalMoveY(hightPositipon, 0.5f);
+            bounceTween = arrow.transform.DOLocalMoveY(hightPositipon, 0.5f);
             downLable = true;
         }
 
-        g.OnComplete(ContineDownAnimator);
+        bounceTween.OnComplete(ContineDownAnimator);
     }
 
     private void ContineDownAnimator()
     {
-        target = arrow.transform.DOLocalMoveY(lowPosition, 0.6f);
-        target.OnComplete(StartDownAnimator);
+        returnTween = arrow.transform.DOLocalMoveY(lowPosition, 0.6f);
+        returnTween.OnComplete(StartDownAnimator);
     }
 
     /// <summary>
-    /// Kill(false) stops g and target without running their OnComplete callbacks, which ends the
-    /// down-bounce loop. Only the down-bounce tweens are stored here.
+    /// Kill(false) stops bounceTween and returnTween without running their OnComplete callbacks,
+    /// which ends the down-bounce loop. Only the down-bounce tweens are stored here.
     /// </summary>
     private void CancelAnimator()
     {
-        if (g != null)
+        if (bounceTween != null)
         {
-            g.Kill(false);
+            bounceTween.Kill(false);
         }
 
-        if (target != null)
+        if (returnTween != null)
         {
-            target.Kill(false);
+            returnTween.Kill(false);
         }
     }
 

@@ -37,8 +37,7 @@ public class PrivacyDialogFactory : MonoBehaviour
             }
             parent = defaultParent;
         }
-        var dialogView = "Dialog/PrivacyDialog";
-        ShowPrivacyDialog(dialogView, parent,dialogType);
+        ShowPrivacyDialog("Dialog/PrivacyDialog", parent,dialogType);
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public class SoundController : MonoBehaviour
 {
-    private Transform[] grandFa;
+    private Transform[] children;
 
     private AudioSource music;
 
@@ -37,8 +37,8 @@ public class SoundController : MonoBehaviour
 
         // Includes this object's own transform; only buttons present now get the click sound, not
         // ones added later.
-        grandFa = GetComponentsInChildren<Transform>();
-        foreach (var child in grandFa)
+        children = GetComponentsInChildren<Transform>();
+        foreach (var child in children)
         {
             if (child.GetComponent<Button>())
             {

@@ -13,7 +13,7 @@ public static class TimeUtils
     /// <summary>
     /// The seconds from a Unix stamp until now.
     /// </summary>
-    public static long ConvertLongToDateTime(long stamp)
+    public static long SecondsSince(long stamp)
     {
         return DateTimeOffset.Now.ToUnixTimeSeconds() - stamp;
     }

@@ -37,11 +37,11 @@ public class TitleLocation : MonoBehaviour
     ///世界坐标转换屏幕坐标
     /// </summary>
     /// <param name="camera"></param>
-    /// <param name="wroldPos"></param>
+    /// <param name="worldPos"></param>
     /// <returns></returns>
-    public static Vector3 World2Screen(Camera camera, Vector3 wroldPos)
+    public static Vector3 World2Screen(Camera camera, Vector3 worldPos)
     {
         // The result z is depth from the camera, negative behind it.
-        return camera.WorldToScreenPoint(wroldPos);
+        return camera.WorldToScreenPoint(worldPos);
     }
 }

@@ -145,19 +145,19 @@ public class TopTitileGameModel
     /// </summary>
     private bool AddMineUpgradeUseCash(long cash)
     {
-        bool haveCoin = false;
+        bool haveCash = false;
         if (model.SuperCash >= cash)
         {
             model.SuperCash -= cash;
-            haveCoin = true;
+            haveCash = true;
             UpdateCash();
         }
         else
         {
-            haveCoin = false;
+            haveCash = false;
             DialogFactory.Instance.ShowToast("现金不足", 1.5f);
         }
-        return haveCoin;
+        return haveCash;
     }
 
     private void UpdateSumCoins()

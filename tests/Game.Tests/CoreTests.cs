@@ -15,7 +15,7 @@ public class CoreTests
         DateTime epochPlus = new DateTimeOffset(1970, 1, 2, 0, 0, 5, TimeSpan.Zero).LocalDateTime;
         Assert.Equal(86405, TimeUtils.ConvertDataTimeToLong(epochPlus));
         long tenMinutesAgo = TimeUtils.ConvertDataTimeToLong(DateTime.Now) - 600;
-        Assert.InRange(TimeUtils.ConvertLongToDateTime(tenMinutesAgo), 600, 601);
+        Assert.InRange(TimeUtils.SecondsSince(tenMinutesAgo), 600, 601);
         Assert.Equal("02:30:00", TimeUtils.getTime(9000));
         Assert.Equal("00:01:05", TimeUtils.getTime(65));
     }

@@ -291,7 +291,7 @@ public class DialogsAndSavesTests
     /// </summary>
     static BigDecimal PaidFor(BigDecimal rate, string shown)
     {
-        int away = (int)TimeUtils.ConvertLongToDateTime(PlayerPrefsUtil.GetInt("msg.game.exit.time"));
+        int away = (int)TimeUtils.SecondsSince(PlayerPrefsUtil.GetInt("msg.game.exit.time"));
         foreach (int seconds in new[] { away, away - 1, away - 2 })
         {
             if ((rate * seconds).ToString() == shown) return rate * seconds;
