@@ -8,13 +8,13 @@ public partial class CorridorModel
     /// Upgrade cost grows by a factor of e^0.15 per grade, about 1.16.
     /// </summary>
     private static float MINE_COST_B = 0.15f; //后期矿道升级花费快慢程度
-    private static BigDecimal MINE_COST_RADIX = (BigDecimal) Math.Pow(Math.E, MINE_COST_B);
+    private static BigDecimal MINE_COST_RADIX = Math.Pow(Math.E, MINE_COST_B);
 
     /// <summary>
     /// Yield grows by e^0.09 per grade, about 1.094. Above grade 25 CalculateYieldSpeed uses e^0.08
     /// instead.
     /// </summary>
-    private static BigDecimal MINE_EARNINGS_RADIX = (BigDecimal) Math.Pow(Math.E, 0.09);
+    private static BigDecimal MINE_EARNINGS_RADIX = Math.Pow(Math.E, 0.09);
     
 
     private List<CorridorData> datas;
@@ -188,13 +188,13 @@ public partial class CorridorModel
         BigDecimal times = MINE_TIME;
         if (floor == 2)
         {
-            times = (BigDecimal) (CorridorModel.MINE_TIME * 800);
+            times = CorridorModel.MINE_TIME * 800;
         }else if (floor == 3)
         {
-            times = (BigDecimal) (CorridorModel.MINE_TIME * 800 * 30);
+            times = CorridorModel.MINE_TIME * 800 * 30;
         }else if (floor > 3)
         {
-            times = (BigDecimal) (CorridorModel.MINE_TIME * 800 * 30) * BigDecimal.Pow(20, floor - 3);
+            times = CorridorModel.MINE_TIME * 800 * 30 * BigDecimal.Pow(20, floor - 3);
         }
 
         return BigDecimal.Pow(MINE_COST_RADIX, grade) * times;
@@ -213,16 +213,16 @@ public partial class CorridorModel
 
         if (floor == 2)
         {
-            times = (BigDecimal) (CorridorModel.MINE_TIME*16.0);
+            times = CorridorModel.MINE_TIME*16.0;
         }else if (floor > 2)
         {
-            times = (BigDecimal) (CorridorModel.MINE_TIME*16.0) * BigDecimal.Pow(CorridorModel.MINE_TIME, floor - 2);
+            times = CorridorModel.MINE_TIME*16.0 * BigDecimal.Pow(CorridorModel.MINE_TIME, floor - 2);
         }
 
         if (grade > 25)
         {
             commonBase = 0.08f;
-            yieldSpeedRadix = (BigDecimal) (Math.Pow(Math.E, commonBase));
+            yieldSpeedRadix = Math.Pow(Math.E, commonBase);
         }
         
         return BigDecimal.Pow(yieldSpeedRadix, grade) * times;
@@ -242,34 +242,34 @@ public partial class CorridorModel
     {
         int addCash = 0;
         int curGrade = datas[floor - 1].Grade;
-        if (curGrade <= CorridorModel.MINE_TIME)
+        if (curGrade <= 10)
         {
             datas[floor - 1].AddCashNumber = 2;
-            addCash = getNeedAddCash(isUpgrade, floor, 4, 0, CorridorModel.MINE_TIME);
+            addCash = getNeedAddCash(isUpgrade, floor, 4, 0, 10);
         }
         else if (curGrade <= 40)
         {
             datas[floor - 1].AddCashNumber = 4;
-            addCash = getNeedAddCash(isUpgrade, floor, 4, CorridorModel.MINE_TIME, 40);
+            addCash = getNeedAddCash(isUpgrade, floor, 4, 10, 40);
         }
         else if (curGrade <= 80)
         {
             datas[floor - 1].AddCashNumber = 4;
-            addCash = getNeedAddCash(isUpgrade, floor, CorridorModel.MINE_TIME, 40, 80);
+            addCash = getNeedAddCash(isUpgrade, floor, 10, 40, 80);
         }
         else if (curGrade <= 150)
         {
-            datas[floor - 1].AddCashNumber = CorridorModel.MINE_TIME;
-            addCash = getNeedAddCash(isUpgrade, floor, CorridorModel.MINE_TIME, 80, 150);
+            datas[floor - 1].AddCashNumber = 10;
+            addCash = getNeedAddCash(isUpgrade, floor, 10, 80, 150);
         }
         else if (curGrade <= 300)
         {
-            datas[floor - 1].AddCashNumber = CorridorModel.MINE_TIME;
-            addCash = getNeedAddCash(isUpgrade, floor, CorridorModel.MINE_TIME, 150, 300);
+            datas[floor - 1].AddCashNumber = 10;
+            addCash = getNeedAddCash(isUpgrade, floor, 10, 150, 300);
         }
         else if (curGrade <= 500)
         {
-            datas[floor - 1].AddCashNumber = CorridorModel.MINE_TIME;
+            datas[floor - 1].AddCashNumber = 10;
             addCash = getNeedAddCash(isUpgrade, floor, 20, 300, 500);
         }
         else if (curGrade <= 800)

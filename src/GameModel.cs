@@ -248,9 +248,9 @@ public class GameModel
         isElevatorGoingUp = false;
         isElevatorComplete = false;
         moveCount++;
-        elevatorGameModel.UpdateMoveView(end, 3 / accelerate);
+        elevatorGameModel.UpdateMoveView(end, ElevatorModel.MOVE_ONE_FLOOR_TIME / accelerate);
         // Three seconds per shaft, divided by the speed-up factor.
-        await UniTask.Delay(TimeSpan.FromSeconds(3 / accelerate));
+        await UniTask.Delay(TimeSpan.FromSeconds(ElevatorModel.MOVE_ONE_FLOOR_TIME / accelerate));
         // Loads at most the free space left in the elevator from this shaft.
         ShowElevatorProgress(corridorGameModel.Inquire(moveCount, elevatorGameModel.ElevatorRemainingSpace()), accelerate);
     }
@@ -271,8 +271,8 @@ public class GameModel
 
     private async UniTask MoveUp(float accelerate)
     {
-        elevatorGameModel.UpdateMoveView(end, 3f * moveCount / elevatorAccelerate);
-        await UniTask.Delay(TimeSpan.FromSeconds(3f * moveCount / elevatorAccelerate));
+        elevatorGameModel.UpdateMoveView(end, ElevatorModel.MOVE_ONE_FLOOR_TIME * moveCount / elevatorAccelerate);
+        await UniTask.Delay(TimeSpan.FromSeconds(ElevatorModel.MOVE_ONE_FLOOR_TIME * moveCount / elevatorAccelerate));
         ShowElevatorProgress(elevatorGameModel.NeedUninstallElevatorCoins(), accelerate);
     }
 
