@@ -114,14 +114,13 @@ public class LoadingSceneView : MonoBehaviour
     /// </summary>
     private void ShowPrivacyDialog()
     {
-        var dialogView = "Dialog/PrivacyDialog";
         if (defaultParent == null)
         {
             // Looked up once by name and cached; the dialog cannot be shown without an object
             // called LoadingCanvas.
             defaultParent = GameObject.Find("LoadingCanvas");
         }
-        var view = Instantiate(Resources.Load(dialogView), defaultParent.transform) as GameObject;
+        var view = Instantiate(Resources.Load("Dialog/PrivacyDialog"), defaultParent.transform) as GameObject;
         privacyView = view.GetComponent<PrivacyView>();
         // Each call adds another listener, so showing the dialog twice would run Init twice.
         privacyView.agree.onClick.AddListener(StartGameScene);
